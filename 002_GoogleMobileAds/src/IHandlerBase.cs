@@ -1,0 +1,6 @@
+/// <summary>
+/// Every handler interface below extends this one.
+/// </summary>
+public interface IHandlerBase {
+	void DoDataExchange();
+}

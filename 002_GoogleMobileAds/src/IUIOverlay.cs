@@ -1,0 +1,7 @@
+/// <summary>
+/// "Overay" is the spelling implementers must match.
+/// </summary>
+public interface IUIOverlay : IHandlerBase {
+	void OnEnterUIOveray(object param);
+	void OnLeaveUIOveray();
+}

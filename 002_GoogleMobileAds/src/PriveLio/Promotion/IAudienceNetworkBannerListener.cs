@@ -1,0 +1,12 @@
+namespace PriveLio.Promotion
+{
+	/// <summary>
+	/// Listener callbacks for banner ads.
+	/// </summary>
+	public interface IAudienceNetworkBannerListener
+	{
+        void OnBannerError(string errorMessage);
+        void OnBannerAdLoaded();
+        void OnBannerAdClicked();
+    }
+}
