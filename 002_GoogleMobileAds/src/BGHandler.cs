@@ -8,9 +8,6 @@ using PriveLio.Store;
 using Holoville.HOTween;
 
 using Data;
-using Data.Level;
-using Data.Package;
-using Data.PackageTables;
 
 /// <summary>
 /// Cross-fades the top and bottom background sprites between packs, reusing inactive sprite copies

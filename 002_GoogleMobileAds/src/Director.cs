@@ -1,13 +1,6 @@
 using JsonFx.Json;
-using Data.Level;
-using Data.Options;
-using Data.PackageTables;
-using Data.Package;
-using Data.GameData;
 using PriveLio;
-using PriveLio.DataBuilder;
 using PriveLio.Store;
-using PriveLio.Context;
 using UnityEngine;
 using Data;
 
@@ -62,7 +55,7 @@ public class Director : MonoBehaviour {
 		BMSoundHelper.VolumeBGM = 0.3F;
 
 		// Paying players get no ad manager, and any visible banner is turned off instead.
-		if(UncleBill.IsRich == false) BADManager.StartAdManager();
+		if(UncleBill.IsRich == false) Context.BADManager.StartAdManager();
 		else if(BannerAnchor.BannerActive) BannerAnchor.BannerActive = false;
 
 		Handheld.StopActivityIndicator();
@@ -75,7 +68,7 @@ public class Director : MonoBehaviour {
 	/// </summary>
 	void OnChangeItem(InventoryItem item, int count) {
 		if(UncleBill.IsRich == true) {
-			BADManager.DestroyAdManager();
+			Context.BADManager.DestroyAdManager();
 			if(BannerAnchor.BannerActive) BannerAnchor.BannerActive = false;
 		}
 		if(item.id == "all_packages") {

@@ -5,12 +5,9 @@ using System.Collections.Generic;
 
 using PriveLio;
 using PriveLio.Diagnostics;
-using PriveLio.Context;
 using PriveLio.Store;
 
 using Data;
-using Data.ShopItem;
-using PriveLio.IFacebook;
 
 using Holoville.HOTween;
 

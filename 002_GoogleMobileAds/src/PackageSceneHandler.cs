@@ -5,7 +5,6 @@ using PriveLio.Diagnostics;
 using PriveLio.Store;
 
 using Data;
-using Data.ShopItem;
 
 public class PackageSceneHandler : MonoBehaviour, IScrollPage, IHandlerBase, IGameScene {
 

@@ -1,0 +1,93 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The host: creates the first scene, runs frames and turns typed lines into touches and keys.
+/// Settings: PLAYERPREFS (the prefs file), AD_CONFIG_URL (where AdManager fetches its configuration).
+/// </summary>
+public static class Program {
+	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+	public static void Main() {
+		CultureInfo.DefaultThreadCurrentCulture = Inv;
+		CultureInfo.CurrentCulture = Inv;
+		AdManager.configurationURL = Environment.GetEnvironmentVariable("AD_CONFIG_URL") ?? "http://127.0.0.1:8765/ad_manager.php";
+		Engine.Reset();
+		Layouts.Register();
+		Engine.Load(() => Layouts.FirstScene());
+		Engine.Step();
+		string line;
+		while (!Application.isQuitting && (line = Console.ReadLine()) != null) {
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			Console.WriteLine("> " + line);
+			Exec(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+		}
+		Engine.Quit();
+		Console.WriteLine("quit");
+	}
+
+	static float F(string s) { return float.Parse(s, Inv); }
+
+	static void Exec(string[] args) {
+		switch (args[0]) {
+		case "tap":
+			var item = Engine.Active().Where(go => go.MatchesPath(args[1].Split('/')))
+				.Select(go => go.GetComponent<tk2dUIItem>()).LastOrDefault(i => i != null);
+			if (item == null) Console.WriteLine("no active button " + args[1]);
+			else item.Click();
+			Engine.Step();
+			break;
+		case "drag":
+			var from = new Vector3(F(args[1]), F(args[2]), 0);
+			var to = new Vector3(F(args[3]), F(args[4]), 0);
+			Input.HostMouse(from, true);
+			Engine.Step();
+			for (int i = 1; i <= 5; i++) { Input.HostMouse(Vector3.Lerp(from, to, i / 5f), true); Engine.Step(); }
+			Input.HostMouse(to, false);
+			Engine.Step();
+			break;
+		case "key":
+			if (args[1] == "escape") Input.HostKey(KeyCode.Escape);
+			Engine.Step();
+			break;
+		case "wait":
+			Engine.Run(F(args[1]));
+			break;
+		case "away":
+			Engine.Away(F(args[1]));
+			Engine.Step();
+			break;
+		case "open":
+			int number;
+			object param = args.Length < 3 ? null : int.TryParse(args[2], out number) ? (object)number : args[2];
+			Scene.Open(args[1], param);
+			Engine.Step();
+			break;
+		case "look":
+			Look();
+			break;
+		default:
+			Console.WriteLine("commands: tap NAME | drag X1 Y1 X2 Y2 | key escape | wait S | away S | open NAME [ARG] | look");
+			break;
+		}
+	}
+
+	static void Look() {
+		Console.WriteLine("scene: " + Scene.CurrentSceneName());
+		foreach (var go in Engine.Active()) {
+			int depth = 0;
+			for (var t = go.transform.parent; t != null; t = t.parent) depth++;
+			var sprite = go.GetComponent<tk2dSprite>();
+			var text = go.GetComponent<tk2dTextMesh>();
+			var p = go.transform.position;
+			Console.WriteLine(new string(' ', depth * 2) + go.name
+				+ (sprite != null && !string.IsNullOrEmpty(sprite.spriteName) ? " [" + sprite.spriteName + "]" : "")
+				+ (text != null && text.text != "" ? " \"" + text.text.Replace("\n", "\\n") + "\"" : "")
+				+ (go.GetComponent<tk2dUIItem>() != null ? " (button)" : "")
+				+ string.Format(Inv, " @{0:0.##},{1:0.##}", p.x, p.y));
+		}
+	}
+}
