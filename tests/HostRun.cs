@@ -19,6 +19,7 @@ public static class HostRun {
 			RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
 		};
 		info.Environment["PLAYERPREFS"] = prefsFile ?? NewPrefs();
+		info.Environment["AD_CONFIG_URL"] = "http://127.0.0.1:1/ad_manager.php"; // no ad server unless a test starts one
 		if (env != null) foreach (var pair in env) info.Environment[pair.Key] = pair.Value;
 		using (var process = Process.Start(info)) {
 			var output = process.StandardOutput.ReadToEndAsync();

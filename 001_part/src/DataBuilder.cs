@@ -820,7 +820,7 @@ public sealed class DataBuilder : TypeModel {
 		return Array.IndexOf(knownTypes, type);
 	}
 
-	protected internal override void Serialize(int key, object value, ProtoWriter dest) {
+	protected override void Serialize(int key, object value, ProtoWriter dest) {
 		switch (key) {
 			case 0:
 				Write((Data.GameData)value, dest);
@@ -852,7 +852,7 @@ public sealed class DataBuilder : TypeModel {
 	/// <summary>
 	/// An unknown key returns null. Serialize, by contrast, silently writes nothing.
 	/// </summary>
-	protected internal override object Deserialize(int key, object value, ProtoReader source) {
+	protected override object Deserialize(int key, object value, ProtoReader source) {
 		switch (key) {
 			case 0:
 				return Read((Data.GameData)value, source);

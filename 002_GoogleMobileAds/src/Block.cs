@@ -1,5 +1,6 @@
 using PriveLio.Diagnostics;
 using UnityEngine;
+using Holoville.HOTween;
 
 public class Block : BMRecycler {
 
@@ -103,5 +104,10 @@ public class Block : BMRecycler {
 
 	public void MoveTo(int _x, int _y, float dur)
 	{
+		if(BOARD[x,y] == this) BOARD[x,y] = null;
+		x = _x;
+		y = _y;
+		BOARD[x,y] = this;
+		HOTween.To(transform, dur, new TweenParms().Prop("localPosition", new Vector3(iX + x*S, iY + y*S, 0)));
 	}
 }

@@ -1,5 +1,3 @@
-using Core;
-
 using UnityEngine;
 
 /// <summary>

@@ -78,9 +78,9 @@ public class PackageSceneHandler : MonoBehaviour, IScrollPage, IHandlerBase, IGa
 		SingletonMonoBehaviour<BGHandler>.Instance.ChangeBG(DataContainer<Root>.Data.currentPackageTables.packages[pageIndex]);
 		var data = DataContainer<Root>.Data.currentPackageTables.packages[pageIndex];
 
-		// A locked pack unlocks itself once it is viewed and the total stars reach its threshold.
-		// The visual refresh comes 0.5 s later.
-		if(data.record.locked && data.GetUnlockStarCount(DataContainer<Root>.Data) <= DataContainer<Root>.Data.TotalStarCount()) {
+		// A locked pack unlocks itself once it is viewed and the total stars reach its threshold;
+		// a purchasable pack has no threshold and unlocks only when bought. The visual refresh comes 0.5 s later.
+		if(data.record.locked && !data.IsIAPPackage() && data.GetUnlockStarCount(DataContainer<Root>.Data) <= DataContainer<Root>.Data.TotalStarCount()) {
 			Debug.Log("Unlock!");
 			data.Unlock();
 			TaskManager.DoSecondsAfter(() => {

@@ -126,7 +126,9 @@ namespace UnityEngine {
 			var go = comp != null ? comp.gameObject : (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			GameObject clone = null;
-			Engine.Load(() => { clone = go.CloneTree(null, map); clone.Remap(map); });
+			clone = go.CloneTree(null, map);
+			clone.Remap(map);
+			clone.Wake();
 			return comp != null ? map[comp] : clone;
 		}
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using PriveLio.Generic;
-using PriveLio.IO;
 
 namespace Data
 {
@@ -13,8 +11,4 @@ namespace Data
             return _this.packageTables.TotalStarCount() + _this.packageExpansions.TotalStarCount();
         }
     }
-}
-
-public class Root : DataContainer<Data.Root>
-{
 }

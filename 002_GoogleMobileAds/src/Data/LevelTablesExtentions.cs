@@ -1,6 +1,4 @@
 using System;
-using PriveLio.Generic;
-using PriveLio.IO;
 using UnityEngine;
 
 using Object = UnityEngine.Object;

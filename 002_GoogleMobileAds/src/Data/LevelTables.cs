@@ -1,0 +1,7 @@
+namespace Data
+{
+    public class LevelTables
+    {
+        public Level[] levels;
+    }
+}

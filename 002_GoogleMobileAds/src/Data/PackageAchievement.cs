@@ -1,0 +1,10 @@
+namespace Data
+{
+    public class PackageAchievement
+    {
+        public int count;
+        public string clear;
+        public string perfect;
+        public string key;
+    }
+}
