@@ -1,23 +1,10 @@
 namespace Data
 {
-    public class GameData
+    public class GameData : Recorded<GameData.Record>
     {
         public class Record
         {
             public int highScore;
-        }
-
-        public string key;
-
-        Record rec;
-        public Record record
-        {
-            get { return rec ?? (rec = Records.Load<Record>(key)); }
-        }
-
-        public void SaveContext()
-        {
-            Records.Save(key, record);
         }
     }
 }

@@ -1,6 +1,6 @@
 namespace Data
 {
-    public class Level
+    public class Level : Recorded<Level.Record>
     {
         public class Record
         {
@@ -12,17 +12,5 @@ namespace Data
         public byte[] blocks;
         public byte[][] hints;
         public int num;
-        public string key;
-
-        Record rec;
-        public Record record
-        {
-            get { return rec ?? (rec = Records.Load<Record>(key)); }
-        }
-
-        public void SaveContext()
-        {
-            Records.Save(key, record);
-        }
     }
 }

@@ -1,6 +1,6 @@
 namespace Data
 {
-    public class Package
+    public class Package : Recorded<Package.Record>
     {
         public class Record
         {
@@ -21,17 +21,5 @@ namespace Data
         public LevelTables levelTables;
         public string shopId;
         public string inventoryId;
-        public string key;
-
-        Record rec;
-        public Record record
-        {
-            get { return rec ?? (rec = Records.Load<Record>(key)); }
-        }
-
-        public void SaveContext()
-        {
-            Records.Save(key, record);
-        }
     }
 }

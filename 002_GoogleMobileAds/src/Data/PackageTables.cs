@@ -1,6 +1,6 @@
 namespace Data
 {
-    public class PackageTables
+    public class PackageTables : Recorded<PackageTables.Record>
     {
         public class Record
         {
@@ -10,17 +10,5 @@ namespace Data
         public Package[] packages;
         public PackageAchievement[] achievements;
         public bool isIAP;
-        public string key;
-
-        Record rec;
-        public Record record
-        {
-            get { return rec ?? (rec = Records.Load<Record>(key)); }
-        }
-
-        public void SaveContext()
-        {
-            Records.Save(key, record);
-        }
     }
 }

@@ -7,16 +7,22 @@ namespace Data
     /// A record is kept as JSON in PlayerPrefs under its object's key. A key never saved gives a
     /// fresh record with its defaults.
     /// </summary>
-    static class Records
+    public abstract class Recorded<R> where R : new()
     {
-        public static R Load<R>(string key) where R : new()
+        public string key;
+
+        R rec;
+        public R record
         {
-            if (!PlayerPrefs.HasKey(key))
-                return new R();
-            return JsonConvert.DeserializeObject<R>(PlayerPrefs.GetString(key));
+            get
+            {
+                if (rec == null)
+                    rec = PlayerPrefs.HasKey(key) ? JsonConvert.DeserializeObject<R>(PlayerPrefs.GetString(key)) : new R();
+                return rec;
+            }
         }
 
-        public static void Save(string key, object record)
+        public void SaveContext()
         {
             PlayerPrefs.SetString(key, JsonConvert.SerializeObject(record));
         }
