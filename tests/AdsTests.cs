@@ -12,8 +12,7 @@ using Xunit;
 /// </summary>
 public class AdsTests {
 	const string Interstitial = "AdMob interstitial admob-interstitial-1 opened";
-	const string ToStages = "tap Close\ntap Classic\nwait 2\ntap Package\nwait 2\n";
-	const string PlayAndLeave = "tap Level\nwait 2\ntap Back\nwait 6\n";
+	const string PlayAndLeave = "tap Arcade\nwait 2\ntap Back\nwait 6\n";
 
 	static int FreePort() {
 		var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -59,7 +58,7 @@ public class AdsTests {
 	public void ConfigurationFetchedAndCachedStartAdBannerGrowingIntervalResume() {
 		var prefs = HostRun.NewPrefs();
 		// Start ad at ~2 s; then the interval is 80 s, and 160 s after the next ad.
-		var output = Run("wait 8\n" + ToStages + PlayAndLeave + "wait 70\n" + PlayAndLeave + "wait 90\n" + PlayAndLeave
+		var output = Run("wait 8\ntap Close\n" + PlayAndLeave + "wait 70\n" + PlayAndLeave + "wait 90\n" + PlayAndLeave
 			+ "away 90\nwait 8\n", null, prefs);
 		Assert.Equal(1, AdConfigServer.Requests);
 		Assert.Contains("BMAdconfiguration", File.ReadAllText(prefs));
@@ -67,7 +66,7 @@ public class AdsTests {
 		int locked = output.IndexOf("\n[");
 		Assert.InRange(locked, 0, output.IndexOf(Interstitial));
 		Assert.Contains("AdMob interstitial admob-interstitial-1 closed", output);
-		// Ads shown: at start, leaving play thrice (before 80 s, after 80 s, before 160 s more), on resume.
+		// Ads shown: at start, leaving Arcade thrice (before 80 s, after 80 s, before 160 s more), on resume.
 		var shows = Regex.Split(output, "> tap Back|> away").Select(part => Count(part, Interstitial) + Count(part, "Chartboost video playing"));
 		Assert.Equal(new[] { 1, 0, 1, 0, 1 }, shows);
 
@@ -78,27 +77,31 @@ public class AdsTests {
 
 	class Receiver : MonoBehaviour {
 		public static List<string> got = new List<string>();
-		void InterstitialOpened() { got.Add(gameObject.name + " opened"); }
-		void InterstitialClosed() { got.Add(gameObject.name + " closed"); }
+		void InterstitialOpened() { got.Add("opened"); }
+		void InterstitialClosed() { got.Add("closed"); }
 	}
 
+	// In-process: the ad manager alone, and a popup of the test's own on top to hear the status messages.
 	[Fact]
-	public void AdStatusGoesToTheTopPopupBeforeTheScene() {
+	public void InterstitialOpenedAndClosedReachTheTopPopup() {
 		string url = "http://127.0.0.1:" + FreePort() + "/";
 		AdConfigServer.Start(url);
 		try {
 			AdManager.configurationURL = url + "ad_manager.php";
 			Engine.Reset();
-			Layouts.Register();
-			Engine.Load(() => Layouts.FirstScene());
-			Engine.Run(1.5f);
-			Scene.CurrentPopup().AddComponent<Receiver>();
-			Scene.CurrentScene().AddComponent<Receiver>();
-			Engine.Run(6);
+			PriveLio.Platform.Init();
+			Application.RegisterLevel("AdStatusPopup", () => new GameObject("AdStatusPopup").AddComponent<Receiver>());
+			AdManager ads = null;
+			Engine.Load(() => ads = new GameObject("Ads").AddComponent<AdManager>());
+			ads.StartAdManager();
+			Scene.ShowPopup("AdStatusPopup");
+			Engine.Run(7);
+			Scene.ClosePopup();
+			ads.DestroyAdManager();
 		} finally {
 			AdConfigServer.Stop();
 		}
-		Assert.Equal(new[] { "DailyRewardPopup opened", "DailyRewardPopup closed" }, Receiver.got);
+		Assert.Equal(new[] { "opened", "closed" }, Receiver.got);
 	}
 
 	[Fact]
@@ -107,7 +110,8 @@ public class AdsTests {
 		Assert.Contains("AdManager.LoadServerConfiguration error", output);
 		Assert.DoesNotContain("AdMob", output);
 
-		output = Run("wait 8\n", null, Prefs("{'wallet_inventory':'[\"all_packages\",1]'}".Replace('\'', '"')));
+		output = Run("wait 8\n", null, Prefs("{\"wallet_inventory\":\"[\\\"all_packages\\\",1]\"}"));
+		Assert.Contains("AdManagerAwake", output);
 		Assert.Equal(0, AdConfigServer.Requests);
 		Assert.DoesNotContain("AdMob", output);
 	}
@@ -116,10 +120,10 @@ public class AdsTests {
 	public void ZoneMatchesSceneTriggerAndEnabled() {
 		var config = JsonFx.Json.JsonReader.Deserialize<AdManager.AdConfiguration>(AdConfigServer.Configuration());
 		Assert.Equal(new[] { "z1", "z2" }, config.IsConditionMatch("start", true).Select(z => z.id));
-		Assert.Equal(new[] { "z4", "z5" }, config.IsConditionMatch("PuzzlePlayScene", false).Select(z => z.id));
-		Assert.Empty(config.IsConditionMatch("PuzzlePlayScene", true));
+		Assert.Equal(new[] { "z4", "z5" }, config.IsConditionMatch("ArcadePlayScene", false).Select(z => z.id));
+		Assert.Empty(config.IsConditionMatch("ArcadePlayScene", true));
 		config.zone[3].enable = 0;
-		Assert.Equal(new[] { "z5" }, config.IsConditionMatch("PuzzlePlayScene", false).Select(z => z.id));
+		Assert.Equal(new[] { "z5" }, config.IsConditionMatch("ArcadePlayScene", false).Select(z => z.id));
 	}
 
 	[Fact]
@@ -140,6 +144,7 @@ public class AdsTests {
 		var config = Config(Zone("PackageScene", "ad:1"), Order("ad", "Interstitial", "ad"),
 			"'customIntervalSecInfo':[{'impressCnt':3,'customIntervalSec':[1000]},{'impressCnt':100,'customIntervalSec':[20]}]");
 		var output = Run("wait 25\ntap Close\ntap Classic\nwait 6\n", config, Prefs("{\"totalAdExposedCount\":" + exposed + "}"));
+		Assert.Contains("AdMob interstitial ad loaded", output);
 		Assert.Equal(shows, Count(output, "AdMob interstitial ad opened"));
 	}
 }

@@ -41,14 +41,6 @@ public static class Scene {
 	public static GameObject CurrentPopup() { return popups.Count > 0 ? popups[popups.Count - 1].Key : null; }
 
 	/// <summary>
-	/// The current scene, the open popups (bottom first) and the overlays, as one line.
-	/// </summary>
-	public static string Describe() {
-		return string.Format("scene: {0}; popups: {1}; overlays: {2}", CurrentSceneName(),
-			string.Join(", ", popups.ConvertAll(p => p.Key.name)), string.Join(", ", overlays.ConvertAll(o => o.name)));
-	}
-
-	/// <summary>
 	/// The engine's entry by name: a name ending in Popup is shown as a popup, one ending in Overlay
 	/// as an overlay, any other becomes the scene.
 	/// </summary>
