@@ -149,7 +149,6 @@ namespace Holoville.HOTween {
 			items.Add(new Item { at = time, callback = callback });
 			length = Math.Max(length, time);
 		}
-		public void InsertCallback(float time, TweenDelegate.TweenCallback callback) { InsertCallback(time, p => callback()); }
 		public void AppendInterval(float duration) { length += duration; }
 		public void Play() { if (!HOTween.running.Contains(this)) HOTween.running.Add(this); }
 
@@ -197,15 +196,6 @@ namespace Holoville.HOTween.Core {
 	public static class TweenDelegate {
 		public delegate void TweenCallback();
 		public delegate void TweenCallbackWParms(Holoville.HOTween.TweenEvent p_callbackData);
-	}
-}
-
-namespace Holoville.HOTween.Core.Easing {
-	/// <summary>The one ease the stand-in runs.</summary>
-	public static class Linear {
-		public static float EaseNone(float time, float startValue, float changeValue, float duration) {
-			return changeValue * time / duration + startValue;
-		}
 	}
 }
 

@@ -191,7 +191,7 @@ namespace UnityEngine {
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public Component AddComponent(Type type) {
+		Component AddComponent(Type type) {
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.Attach(this);
 			components.Add(c);
@@ -204,10 +204,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() where T : class {
 			foreach (var c in components) if (c is T) return c as T;
-			return null;
-		}
-		public Component GetComponent(Type type) {
-			foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class {
@@ -309,7 +305,6 @@ namespace UnityEngine {
 		public Transform transform { get { return owner.transform; } }
 		public Renderer renderer { get { return owner.GetComponent<Renderer>(); } }
 		public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
@@ -379,7 +374,6 @@ namespace UnityEngine {
 			routines.Clear();
 		}
 
-		public void StopCoroutine(Coroutine co) { co.done = true; routines.Remove(co); }
 
 		void Advance(Coroutine co) {
 			while (!co.done) {
@@ -427,11 +421,7 @@ namespace UnityEngine {
 		public void InvokeRepeating(string methodName, float time, float repeatRate) {
 			invokes.Add(new Invocation { method = methodName, at = Engine.time + time, repeat = repeatRate });
 		}
-		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction {}

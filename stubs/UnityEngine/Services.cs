@@ -28,13 +28,10 @@ namespace UnityEngine {
 		}
 
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
 		public static void DeleteAll() { prefs.Clear(); }
 		public static int GetInt(string key, int defaultValue = 0) { return prefs.ContainsKey(key) ? Convert.ToInt32(prefs[key]) : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { return prefs.ContainsKey(key) ? Convert.ToSingle(prefs[key]) : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return prefs.ContainsKey(key) ? Convert.ToString(prefs[key]) : defaultValue; }
 		public static void SetInt(string key, int value) { prefs[key] = value; }
-		public static void SetFloat(string key, float value) { prefs[key] = value; }
 		public static void SetString(string key, string value) { prefs[key] = value; }
 	}
 
@@ -65,7 +62,7 @@ namespace UnityEngine {
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-		public static Object Load(string path, Type type) {
+		static Object Load(string path, Type type) {
 			if (type == typeof(GameObject)) {
 				GameObject go;
 				if (!prefabs.TryGetValue(path, out go) && factories.ContainsKey(path))
@@ -100,10 +97,8 @@ namespace UnityEngine {
 	public class WWW {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<string> request;
-		public string url { get; private set; }
 
 		public WWW(string url) {
-			this.url = url;
 			request = Task.Run(async () => {
 				using (var response = await client.GetAsync(url)) {
 					response.EnsureSuccessStatusCode();
@@ -112,7 +107,6 @@ namespace UnityEngine {
 			});
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
 		/// <summary>The engine waits here when a coroutine yields this request, so the answer comes within the frame.</summary>
 		internal void Wait() { try { request.Wait(); } catch (AggregateException) {} }
 		public string text { get { Wait(); return request.Status == TaskStatus.RanToCompletion ? request.Result : null; } }
