@@ -36,7 +36,9 @@ public static class Program {
 		case "tap":
 			var item = Engine.Active().Where(go => go.MatchesPath(args[1].Split('/')))
 				.Select(go => go.GetComponent<tk2dUIItem>()).LastOrDefault(i => i != null);
+			var popup = Scene.CurrentPopup();
 			if (item == null) Console.WriteLine("no active button " + args[1]);
+			else if (popup != null && Root(item.gameObject) == Scene.CurrentScene()) Console.WriteLine(args[1] + " is under " + popup.name);
 			else item.Click();
 			Engine.Step();
 			break;
@@ -73,6 +75,12 @@ public static class Program {
 			Console.WriteLine("commands: tap NAME | drag X1 Y1 X2 Y2 | key escape | wait S | away S | open NAME [ARG] | look");
 			break;
 		}
+	}
+
+	/// <summary>An open popup's curtain takes the touches meant for the scene under it.</summary>
+	static GameObject Root(GameObject go) {
+		while (go.transform.parent != null) go = go.transform.parent.gameObject;
+		return go;
 	}
 
 	static void Look() {

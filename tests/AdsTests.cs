@@ -58,7 +58,7 @@ public class AdsTests {
 	public void ConfigurationFetchedAndCachedStartAdBannerGrowingIntervalResume() {
 		var prefs = HostRun.NewPrefs();
 		// Start ad at ~2 s; then the interval is 80 s, and 160 s after the next ad.
-		var output = Run("wait 8\ntap Close\n" + PlayAndLeave + "wait 70\n" + PlayAndLeave + "wait 90\n" + PlayAndLeave
+		var output = Run("wait 8\ntap Close\nwait 1\n" + PlayAndLeave + "wait 70\n" + PlayAndLeave + "wait 90\n" + PlayAndLeave
 			+ "away 90\nwait 8\n", null, prefs);
 		Assert.Equal(1, AdConfigServer.Requests);
 		Assert.Contains("BMAdconfiguration", File.ReadAllText(prefs));
@@ -143,7 +143,7 @@ public class AdsTests {
 	public void IntervalTableChosenByExposureCount(int exposed, int shows) {
 		var config = Config(Zone("PackageScene", "ad:1"), Order("ad", "Interstitial", "ad"),
 			"'customIntervalSecInfo':[{'impressCnt':3,'customIntervalSec':[1000]},{'impressCnt':100,'customIntervalSec':[20]}]");
-		var output = Run("wait 25\ntap Close\ntap Classic\nwait 6\n", config, Prefs("{\"totalAdExposedCount\":" + exposed + "}"));
+		var output = Run("wait 25\ntap Close\nwait 1\ntap Classic\nwait 6\n", config, Prefs("{\"totalAdExposedCount\":" + exposed + "}"));
 		Assert.Contains("AdMob interstitial ad loaded", output);
 		Assert.Equal(shows, Count(output, "AdMob interstitial ad opened"));
 	}

@@ -26,7 +26,7 @@ public class PlatformTests {
 	[Fact]
 	public void IntroRateOpensStoreAndBackKeyAsksBeforeQuitting() {
 		var prefs = HostRun.NewPrefs();
-		var output = HostRun.Run("wait 2\ntap Close\ntap Rate\nkey escape\ntap no\nwait 1\nlook\nkey escape\ntap yes\nlook\n", prefs);
+		var output = HostRun.Run("wait 2\ntap Close\nwait 1\ntap Rate\nkey escape\ntap no\nwait 1\nlook\nkey escape\ntap yes\nlook\n", prefs);
 		Assert.Contains("billing: store opened at the page of com.example.blockpuzzle", output);
 		Assert.Contains("\"isWriteReview\":true", File.ReadAllText(prefs).Replace("\\", "").Replace(" ", ""));
 		Assert.Contains("device: alert \"Quit\"", output);
@@ -39,7 +39,7 @@ public class PlatformTests {
 	[Fact]
 	public void UnlockAllAnsweredUnpaidGainsNothingAndTheButtonStays() {
 		var prefs = HostRun.NewPrefs();
-		var output = HostRun.Run("wait 2\ntap Close\ntap Classic\nwait 2\ntap UnlockAll\nwait 1\nlook\n", prefs);
+		var output = HostRun.Run("wait 2\ntap Close\nwait 1\ntap Classic\nwait 2\ntap UnlockAll\nwait 1\nlook\n", prefs);
 		var after = After(output, "> tap UnlockAll");
 		Assert.Contains("billing: purchase all_packages: not paid", after);
 		Assert.Contains("UnlockAll [btn_unlock_all] (button)", after);
@@ -48,7 +48,7 @@ public class PlatformTests {
 
 	[Fact]
 	public void MusicToggleStopsAndRestartsTheSceneMusic() {
-		var output = HostRun.Run("wait 2\ntap Close\ntap Setting\nwait 1\ntap Music\nlook\ntap Music\nlook\n");
+		var output = HostRun.Run("wait 2\ntap Close\nwait 1\ntap Setting\nwait 1\ntap Music\nlook\ntap Music\nlook\n");
 		var off = After(output, "> tap Music");
 		Assert.StartsWith("> tap Music\naudio: stop intro_bgm", off.Replace("\r", ""));
 		Assert.Contains("MusicOff", off.Substring(0, off.IndexOf("> tap Music", 5)));
