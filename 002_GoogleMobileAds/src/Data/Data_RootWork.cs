@@ -1,6 +1,5 @@
 using UnityEngine;
 
-
 namespace Data
 {
     public static class RootExtentions
