@@ -7,6 +7,25 @@ using GoogleMobileAds.Common;
 
 namespace GoogleMobileAds.Android {
 
+	/// <summary>A request answered a moment later: loaded, or refused with the network's reason.</summary>
+	internal static class AndroidAdRequest {
+		public static void Load(string ad, string adUnitId, IAdListener listener, System.Func<bool> destroyed, System.Action loaded) {
+			Debug.Log(ad + " loading");
+			AdDevice.After(AdDevice.LoadSeconds, () => {
+				if (destroyed()) return;
+				string error = AdDevice.LoadError(adUnitId);
+				if (error != null) {
+					Debug.Log(ad + " failed to load: " + error);
+					listener.FireAdFailedToLoad(error);
+					return;
+				}
+				Debug.Log(ad + " loaded");
+				loaded();
+				listener.FireAdLoaded();
+			});
+		}
+	}
+
 	internal class AndroidBannerClient : IGoogleMobileAdsBannerClient {
 		IAdListener listener;
 		string adUnitId;
@@ -22,19 +41,9 @@ namespace GoogleMobileAds.Android {
 		}
 
 		public void LoadAd(AdRequest request) {
-			Debug.Log("AdMob banner " + adUnitId + " loading");
-			AdDevice.After(AdDevice.LoadSeconds, () => {
-				if (destroyed) return;
-				string error = AdDevice.LoadError(adUnitId);
-				if (error != null) {
-					Debug.Log("AdMob banner " + adUnitId + " failed to load: " + error);
-					listener.FireAdFailedToLoad(error);
-					return;
-				}
+			AndroidAdRequest.Load("AdMob banner " + adUnitId, adUnitId, listener, () => destroyed, () => {
 				loaded = true;
-				Debug.Log("AdMob banner " + adUnitId + " loaded");
 				if (shown) LogShown();
-				listener.FireAdLoaded();
 			});
 		}
 
@@ -77,19 +86,7 @@ namespace GoogleMobileAds.Android {
 		public void CreateInterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
 
 		public void LoadAd(AdRequest request) {
-			Debug.Log("AdMob interstitial " + adUnitId + " loading");
-			AdDevice.After(AdDevice.LoadSeconds, () => {
-				if (destroyed) return;
-				string error = AdDevice.LoadError(adUnitId);
-				if (error != null) {
-					Debug.Log("AdMob interstitial " + adUnitId + " failed to load: " + error);
-					listener.FireAdFailedToLoad(error);
-					return;
-				}
-				loaded = true;
-				Debug.Log("AdMob interstitial " + adUnitId + " loaded");
-				listener.FireAdLoaded();
-			});
+			AndroidAdRequest.Load("AdMob interstitial " + adUnitId, adUnitId, listener, () => destroyed, () => { loaded = true; });
 		}
 
 		public bool IsLoaded() { return loaded && !destroyed; }
