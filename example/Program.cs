@@ -34,11 +34,12 @@ public static class Program {
 	static void Exec(string[] args) {
 		switch (args[0]) {
 		case "tap":
-			var item = Engine.Active().Where(go => go.MatchesPath(args[1].Split('/')))
-				.Select(go => go.GetComponent<tk2dUIItem>()).LastOrDefault(i => i != null);
-			var popup = Scene.CurrentPopup();
+			var items = Engine.Active().Where(go => go.MatchesPath(args[1].Split('/')))
+				.Select(go => go.GetComponent<tk2dUIItem>()).Where(i => i != null).ToList();
+			var modal = Alert() ?? Scene.CurrentPopup();
+			var item = items.LastOrDefault(i => Root(i.gameObject) == modal) ?? items.LastOrDefault();
 			if (item == null) Console.WriteLine("no active button " + args[1]);
-			else if (popup != null && Root(item.gameObject) == Scene.CurrentScene()) Console.WriteLine(args[1] + " is under " + popup.name);
+			else if (modal != null && Root(item.gameObject) != modal) Console.WriteLine(args[1] + " is under " + modal.name);
 			else item.Click();
 			Engine.Step();
 			break;
@@ -52,7 +53,9 @@ public static class Program {
 			Engine.Step();
 			break;
 		case "key":
-			if (args[1] == "escape") Input.HostKey(KeyCode.Escape);
+			var alert = Alert();
+			if (alert != null) Console.WriteLine("key " + args[1] + " is under " + alert.name);
+			else if (args[1] == "escape") Input.HostKey(KeyCode.Escape);
 			Engine.Step();
 			break;
 		case "wait":
@@ -77,7 +80,12 @@ public static class Program {
 		}
 	}
 
-	/// <summary>An open popup's curtain takes the touches meant for the scene under it.</summary>
+	/// <summary>The device's alert: while it shows, only its buttons take a tap and no key reaches the game.</summary>
+	static GameObject Alert() {
+		return Engine.Active().FirstOrDefault(go => go.GetComponent<PriveLio.NativeInterface.Alert>() != null);
+	}
+
+	/// <summary>While a popup is open, its curtain covers the screen: only the top popup's buttons take a tap.</summary>
 	static GameObject Root(GameObject go) {
 		while (go.transform.parent != null) go = go.transform.parent.gameObject;
 		return go;
@@ -90,12 +98,15 @@ public static class Program {
 			for (var t = go.transform.parent; t != null; t = t.parent) depth++;
 			var sprite = go.GetComponent<tk2dSprite>();
 			var text = go.GetComponent<tk2dTextMesh>();
+			var renderer = go.GetComponent<Renderer>();
+			float alpha = (sprite != null ? sprite.color.a : text != null ? text.color.a : 1) * (renderer != null ? renderer.material.color.a : 1);
 			var p = go.transform.position;
 			Console.WriteLine(new string(' ', depth * 2) + go.name
 				+ (sprite != null && !string.IsNullOrEmpty(sprite.spriteName) ? " [" + sprite.spriteName + "]" : "")
 				+ (text != null && text.text != "" ? " \"" + text.text.Replace("\n", "\\n") + "\"" : "")
 				+ (go.GetComponent<tk2dUIItem>() != null ? " (button)" : "")
-				+ string.Format(Inv, " @{0:0.##},{1:0.##}", p.x, p.y));
+				+ string.Format(Inv, " @{0:0.##},{1:0.##}", p.x, p.y)
+				+ (alpha < 1 ? string.Format(Inv, " a={0:0.##}", alpha) : ""));
 		}
 	}
 }

@@ -32,6 +32,13 @@ public static class Ui {
 		return t;
 	}
 
+	/// <summary>The scene's fader, with the objects it fades in and out.</summary>
+	public static void Fader(GameObject root, params GameObject[] objects) {
+		var fader = root.AddComponent<SceneFader>();
+		fader.fadeGameObjects = objects;
+		fader.fadeMaterials = new Material[0];
+	}
+
 	public static tk2dUIItem Button(string name, GameObject parent, GameObject target, string method, string sprite = null, float x = 0, float y = 0) {
 		var go = sprite != null ? Sprite(name, parent, sprite, x, y).gameObject : Obj(name, parent, x, y);
 		var item = go.AddComponent<tk2dUIItem>();

@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static HostRun;
 
 /// <summary>
 /// Ads (job 16): through the host, with the stand-in ad-configuration server on a free port of this machine.
@@ -31,14 +32,6 @@ public class AdsTests {
 		} finally {
 			if (serve) AdConfigServer.Stop();
 		}
-	}
-
-	static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
-
-	static string Prefs(string json) {
-		var prefs = HostRun.NewPrefs();
-		File.WriteAllText(prefs, json);
-		return prefs;
 	}
 
 	// Orders: AdMob interstitial / banner by unit id, a Chartboost video; zones entered ("in") by condition.
@@ -110,7 +103,7 @@ public class AdsTests {
 		Assert.Contains("AdManager.LoadServerConfiguration error", output);
 		Assert.DoesNotContain("AdMob", output);
 
-		output = Run("wait 8\n", null, Prefs("{\"wallet_inventory\":\"[\\\"all_packages\\\",1]\"}"));
+		output = Run("wait 8\n", null, Prefs("wallet_inventory", "[\"all_packages\",1]"));
 		Assert.Contains("AdManagerAwake", output);
 		Assert.Equal(0, AdConfigServer.Requests);
 		Assert.DoesNotContain("AdMob", output);
@@ -143,7 +136,7 @@ public class AdsTests {
 	public void IntervalTableChosenByExposureCount(int exposed, int shows) {
 		var config = Config(Zone("PackageScene", "ad:1"), Order("ad", "Interstitial", "ad"),
 			"'customIntervalSecInfo':[{'impressCnt':3,'customIntervalSec':[1000]},{'impressCnt':100,'customIntervalSec':[20]}]");
-		var output = Run("wait 25\ntap Close\nwait 1\ntap Classic\nwait 6\n", config, Prefs("{\"totalAdExposedCount\":" + exposed + "}"));
+		var output = Run("wait 25\ntap Classic\nwait 6\n", config, Prefs("totalAdExposedCount", exposed.ToString()));
 		Assert.Contains("AdMob interstitial ad loaded", output);
 		Assert.Equal(shows, Count(output, "AdMob interstitial ad opened"));
 	}

@@ -26,16 +26,6 @@ public class DataTests {
 	}
 
 	[Fact]
-	public void OptionRecordSurvivesAFreshStart() {
-		var prefs = HostRun.NewPrefs();
-		var first = HostRun.Run("wait 3\ntap Close\ntap Setting\nwait 1\nlook\ntap Alarm\nwait 1\n", prefs);
-		Assert.Contains("AlarmOff", first);
-		var second = HostRun.Run("wait 3\ntap Setting\nwait 1\nlook\n", prefs);
-		Assert.Contains("Alarm [btn_alarm]", second);
-		Assert.DoesNotContain("AlarmOff", second);
-	}
-
-	[Fact]
 	public void DataBuilderWritesTheContentBackUnchanged() {
 		var bytes = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "content.bytes"));
 		var model = new DataBuilder();

@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,6 +16,24 @@ using Xunit;
 public static class HostRun {
 	public static string NewPrefs() {
 		return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+	}
+
+	/// <summary>A prefs file holding these keys and values (key, value, ...), the daily reward already taken today.</summary>
+	public static string Prefs(params string[] pairs) {
+		var prefs = new Dictionary<string, string> { { "dailyRewardDate", DateTime.Now.ToString(CultureInfo.InvariantCulture) } };
+		for (int i = 0; i < pairs.Length; i += 2) prefs[pairs[i]] = pairs[i + 1];
+		var file = NewPrefs();
+		File.WriteAllText(file, JsonConvert.SerializeObject(prefs));
+		return file;
+	}
+
+	/// <summary>What each `look` printed, in order.</summary>
+	public static string[] Looks(string output) {
+		return output.Replace("\r", "").Split("> look\n").Skip(1).Select(part => part.Split("\n> ")[0]).ToArray();
+	}
+
+	public static int Count(string text, string part) {
+		return Regex.Matches(text, Regex.Escape(part)).Count;
 	}
 
 	public static string Run(string script, string prefsFile = null, Dictionary<string, string> env = null) {

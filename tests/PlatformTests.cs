@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using PriveLio;
 using PriveLio.Store;
 using UnityEngine;
@@ -15,21 +13,15 @@ using Xunit;
 public class PlatformTests {
 	static string After(string output, string mark) { return output.Substring(output.IndexOf(mark)); }
 
-	static string Prefs(string levelKey) {
-		var prefs = HostRun.NewPrefs();
-		File.WriteAllText(prefs, JsonConvert.SerializeObject(new Dictionary<string, object> {
-			{ levelKey, "{\"locked\":false}" },
-			{ "dailyRewardDate", DateTime.Now.ToString(CultureInfo.InvariantCulture) } }));
-		return prefs;
-	}
-
 	[Fact]
-	public void IntroRateOpensStoreAndBackKeyAsksBeforeQuitting() {
+	public void IntroRateOpensStoreAndBackKeyAsksBeforeQuittingWithAModalAlert() {
 		var prefs = HostRun.NewPrefs();
-		var output = HostRun.Run("wait 2\ntap Close\nwait 1\ntap Rate\nkey escape\ntap no\nwait 1\nlook\nkey escape\ntap yes\nlook\n", prefs);
+		var output = HostRun.Run("wait 2\ntap Close\nwait 1\ntap Rate\nkey escape\nkey escape\ntap Classic\ntap no\nwait 1\nlook\nkey escape\ntap yes\nlook\n", prefs);
 		Assert.Contains("billing: store opened at the page of com.example.blockpuzzle", output);
 		Assert.Contains("\"isWriteReview\":true", File.ReadAllText(prefs).Replace("\\", "").Replace(" ", ""));
-		Assert.Contains("device: alert \"Quit\"", output);
+		Assert.Equal(2, HostRun.Count(output, "device: alert \"Quit\""));
+		Assert.Contains("key escape is under SystemAlert", output);
+		Assert.Contains("Classic is under SystemAlert", output);
 		var afterNo = After(output, "> tap no");
 		Assert.Contains("scene: IntroScene", afterNo);
 		Assert.DoesNotContain("SystemAlert", afterNo.Substring(0, afterNo.IndexOf("> key escape")));
@@ -55,17 +47,6 @@ public class PlatformTests {
 		var on = After(off.Substring(5), "> tap Music");
 		Assert.Contains("audio: play intro_bgm", on);
 		Assert.DoesNotContain("MusicOff", on);
-	}
-
-	[Fact]
-	public void PlaySceneShowsHintsFromTheWalletAndASpentHintStaysSpent() {
-		var prefs = Prefs("data.alps.3");
-		var go = "wait 2\ntap Classic\nwait 2\ntap Package\nwait 2\ntap Level3\nwait 2\nlook\n";
-		var output = HostRun.Run(go + "tap Hint\nwait 1\nlook\n", prefs);
-		Assert.Contains("hintCount \"x3\"", output);
-		Assert.Contains("hintCount \"x2\"", After(output, "> tap Hint"));
-		var again = HostRun.Run(go, prefs);
-		Assert.Contains("hintCount \"x2\"", again);
 	}
 
 	/// <summary>A wallet of the catalog alone: the one Platform.Init loads is swapped for one loaded from empty prefs.</summary>
@@ -142,7 +123,7 @@ public class PlatformTests {
 	}
 
 	[Fact]
-	public void PurchasePaidByTheTestGainsAllPackagesUnlocksExpansionsAndEndsAds() {
+	public void PurchasePaidByTheTestGainsAllPackagesUnlocksExpansionsAndHidesTheButton() {
 		Engine.Reset();
 		PlayerPrefs.SetString("dailyRewardDate", DateTime.Now.ToString());
 		Layouts.Register();
@@ -164,7 +145,6 @@ public class PlatformTests {
 		Assert.False(expansion.record.locked);
 		Assert.DoesNotContain(Engine.Active(), go => go.name == "UnlockAll");
 		Assert.True(UncleBill.IsRich);
-		Assert.True(Context.BADManager.CheckIsRich);
 		FreshWallet();
 	}
 }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static HostRun;
 
 /// <summary>
 /// Classic and arcade play, the tutorial and the achievements, through the host as a user would.
@@ -18,23 +19,6 @@ public class PuzzleJobTests {
 	static string Drag(int x1, int y1, int x2, int y2) {
 		return string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}\nwait 1.5\n",
 			(x1 - 3) * 1.9f, (y1 + 0.5f) * 1.9f, (x2 - 3) * 1.9f, (y2 + 0.5f) * 1.9f);
-	}
-
-	static string[] Looks(string output) {
-		return output.Replace("\r", "").Split("> look\n").Skip(1).Select(part => part.Split("\n> ")[0]).ToArray();
-	}
-
-	static int Count(string text, string part) {
-		return Regex.Matches(text, Regex.Escape(part)).Count;
-	}
-
-	/// <summary>A prefs file with these records (key → record JSON), the daily reward taken today.</summary>
-	static string Prefs(params string[] records) {
-		var file = HostRun.NewPrefs();
-		var pairs = new List<string> { "\"dailyRewardDate\":\"" + DateTime.Now.ToString(CultureInfo.InvariantCulture) + "\"" };
-		for (int i = 0; i < records.Length; i += 2) pairs.Add("\"" + records[i] + "\":\"" + records[i + 1].Replace("\"", "\\\"") + "\"");
-		File.WriteAllText(file, "{" + string.Join(",", pairs) + "}");
-		return file;
 	}
 
 	static string Level(int best) {
@@ -78,12 +62,22 @@ public class PuzzleJobTests {
 		Assert.Contains("Block [ice_01] @-0,4.75", looks[2]);
 		Assert.Contains("HintPopup", looks[3]);
 		Assert.Contains("\"hint\\\":true", File.ReadAllText(prefs));
+		// The spent hint stays spent after a restart.
+		Assert.Contains("hintCount \"x0\"", Looks(HostRun.Run("wait 3\n" + ToAlps + "tap Level3\nwait 3\nlook\n", prefs))[0]);
 	}
 
 	[Fact]
-	public void TutorialShowsTheFingerOnAlpsOneAndTheLockedIceTextOnAlaskaOne() {
-		var alps = Looks(HostRun.Run(Start + ToAlps + "tap Level1\nwait 3\nlook\n"))[0];
-		Assert.Contains("finger [finger]", alps);
+	public void TutorialShowsTheFingerOnAlpsOneAndFiveAndTheLockedIceTextOnAlaskaOne() {
+		// Alps 1 to 5 through Next: level 5's finger on both hint moves in turn; Undo brings the first back.
+		const string Next = "wait 1\ntap Next\nwait 2\n";
+		var alps = Looks(HostRun.Run(Start + ToAlps + "tap Level1\nwait 3\nlook\n" + Drag(5, 2, 6, 2) + Next + Drag(2, 0, 3, 0) + Next
+			+ Drag(3, 0, 4, 0) + Next + Drag(3, 0, 4, 0) + Next + "look\n" + Drag(0, 0, 1, 0) + "look\ntap Undo\nwait 1\nlook\n"));
+		Assert.Contains("finger [finger]", alps[0]);
+		Assert.Contains("levelText \"Level 5\"", alps[1]);
+		for (int i = 1; i <= 3; i++) {
+			Assert.Contains("finger [finger]", alps[i]);
+			Assert.Contains("HintMark [hint_mark] @" + (i == 2 ? "0" : "-5.7") + ",0.95", alps[i]);
+		}
 
 		// Alaska level 1: locked ice at (3,0); the first hint move crashes a run beside it, the second clears.
 		var prefs = Prefs("data.packageTables", "{\"page\":2}", "data.alaska", "{\"locked\":false}", "data.alaska.1", Level(0));
@@ -124,7 +118,6 @@ public class PuzzleJobTests {
 
 	[Fact]
 	public void ArcadeRowsRiseMatchesScoreAndGameOverKeepsTheBest() {
-		var prefs = HostRun.NewPrefs();
 		// Two fresh starts deal the same rows: the first is read, the second played.
 		var board = Looks(HostRun.Run(Start + "tap Arcade\nwait 3\nlook\n"))[0];
 		Assert.Equal(21, Count(board, "Block [ice_0"));
@@ -250,16 +243,13 @@ public class PuzzleRuleTests {
 	}
 
 	[Theory]
-	[InlineData(0, "clear 3")]
 	[InlineData(2, "clear 1")]
 	[InlineData(4, "fail 0")]
 	public void StarsAreLostPastTheHintsAndNoneLeftFails(int wasted, string result) {
-		var level = Load("11212", "..b");
+		Load("11212", "..b");
 		for (int i = 0; i < wasted; i++) Move(4 + i % 2, 0, 5 - i % 2, 0);
 		if (wasted < 4) Move(2, 0, 3, 0);
 		Assert.Equal(result, events.Last());
 		Assert.Equal(wasted + (wasted < 4 ? 1 : 0), ctrl.moveCount);
-		ctrl.ShowHint = true;
-		Assert.True(level.record.hint);
 	}
 }

@@ -1,8 +1,8 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using Xunit;
+using static HostRun;
 
 /// <summary>
 /// Scenes, overlays, popups and the menu's UI parts, through the host as a user would.
@@ -12,33 +12,23 @@ public class SceneTests {
 	const string Start = "wait 1\ntap Close\nwait 1\n";
 	const string ToStages = Start + "tap Classic\nwait 2\ntap Package\nwait 2\n";
 
-	/// <summary>What each `look` printed, in order.</summary>
-	static string[] Looks(string output) {
-		return output.Replace("\r", "").Split("> look\n").Skip(1).Select(part => part.Split("\n> ")[0]).ToArray();
-	}
-
-	/// <summary>A prefs file holding the given keys, the daily reward already taken today.</summary>
-	static string Prefs(string json = "") {
-		var file = HostRun.NewPrefs();
-		File.WriteAllText(file, "{" + json + "\"dailyRewardDate\":\"" + DateTime.Now.ToString(CultureInfo.InvariantCulture) + "\"}");
-		return file;
-	}
-
 	[Fact]
 	public void IntroClassicPlaysTheButtonEffectThenShowsPackagesAndBackKeyQuits() {
-		var output = HostRun.Run(Start + "look\ntap Restore\nwait 1\nlook\ntap Close\nwait 1\ntap Classic\nwait 0.5\nlook\nwait 1.5\nlook\n"
+		var output = HostRun.Run(Start + "look\ntap Restore\nwait 1\nlook\ntap Close\nwait 1\ntap Classic\nwait 0.5\nlook\nwait 1\nlook\nwait 1\nlook\n"
 			+ "key escape\nwait 1\nkey escape\nwait 1\ntap yes\nwait 1\nlook\n");
 		var looks = Looks(output);
 		Assert.Contains("Classic [btn_classic]", looks[0]);
 		Assert.DoesNotContain("Expansion", looks[0]);
 		Assert.Contains("HintCount \"x4\"", looks[1]);
+		Assert.Contains("Curtain [popup_curtain] @0,0 a=0.7", looks[1]);
 		Assert.Contains("ClassicEffect", looks[2]);
 		Assert.DoesNotContain("Classic [btn_classic]", looks[2]);
 		Assert.Contains("scene: PackageScene", looks[3]);
-		Assert.Contains("Package [stage_box_alps]", looks[3]);
-		Assert.Contains("fadein : PackageScene", output);
+		Assert.Matches(@"Right \[btn_arrow_right\] \(button\) @\S+ a=0\.\d+\n", looks[3]);
+		Assert.Contains("Package [stage_box_alps]", looks[4]);
+		Assert.DoesNotContain(" a=", looks[4]);
 		Assert.Contains("device: alert \"Quit\"", output);
-		Assert.Equal(4, looks.Length);
+		Assert.Equal(5, looks.Length);
 	}
 
 	[Fact]
@@ -82,7 +72,7 @@ public class SceneTests {
 
 	[Fact]
 	public void APackageViewedWithEnoughStarsUnlocksWithIceAndItsPageIsRemembered() {
-		var prefs = Prefs("\"data.alps\":\"{\\\"locked\\\":false,\\\"score\\\":36,\\\"page\\\":0,\\\"achievement\\\":0}\",");
+		var prefs = Prefs("data.alps", "{\"locked\":false,\"score\":36,\"page\":0,\"achievement\":0}");
 		var output = HostRun.Run("wait 1\ntap Classic\nwait 2\ntap Right\nwait 1\nlook\ntap Package\nwait 2\ntap Back\nwait 1\nlook\n", prefs);
 		var looks = Looks(output);
 		Assert.Contains("Unlock!", output);
@@ -110,9 +100,17 @@ public class SceneTests {
 	}
 
 	[Fact]
-	public void SettingTogglesFlipTheirOffIconsAndTheAlarmStaysAfterARestart() {
+	public void SettingTogglesFlipTheirOffIconsSoundEffectsStopAndTheAlarmStaysAfterARestart() {
 		var prefs = Prefs();
-		var looks = Looks(HostRun.Run("wait 1\ntap Setting\nwait 0.5\nlook\ntap Music\ntap Sound\ntap Alarm\nlook\n", prefs));
+		// Two moves past Alps level 1's one hint lose a star, with its sound until Sound is off.
+		const string Waste = "tap Level1\nwait 2\ndrag 0 0.95 -1.9 0.95\nwait 1.5\ndrag -1.9 0.95 0 0.95\nwait 1.5\n";
+		var output = HostRun.Run("wait 1\ntap Classic\nwait 2\ntap Package\nwait 2\n" + Waste + "tap Back\nwait 2\n"
+			+ "tap Setting\nwait 0.5\nlook\ntap Music\ntap Sound\ntap Alarm\nlook\n" + Waste + "look\n", prefs);
+		var looks = Looks(output);
+		Assert.Contains("audio: play try_again", output.Split("> tap Sound")[0]);
+		Assert.DoesNotContain("audio: play try_again", output.Split("> tap Sound")[1]);
+		// Undo, shown after a move, is not left faded out by the scene's last exit.
+		Assert.Contains("Undo [btn_undo] (button) @-4,17\n", looks[2]);
 		Assert.Contains("AlarmOff", looks[0]);
 		Assert.DoesNotContain("MusicOff", looks[0]);
 		Assert.DoesNotContain("SoundOff", looks[0]);
@@ -171,11 +169,16 @@ public class SceneTests {
 	}
 
 	[Fact]
-	public void TheBackKeyClosesTheTopPopupBeforeTheScene() {
-		var looks = Looks(HostRun.Run(Start + "open HintPopup\nwait 1\nopen PackageLockedPopup 5\nwait 1\nkey escape\nwait 1\nlook\nkey escape\nwait 1\nlook\n"));
+	public void OnlyTheTopPopupTakesTapsAndTheBackKeyClosesItBeforeTheScene() {
+		var output = HostRun.Run(Start + "tap Classic\nwait 2\nopen HintPopup\nwait 1\nopen PackageLockedPopup 5\nwait 1\ntap Back\ntap Buy\n"
+			+ "key escape\nwait 1\nlook\nkey escape\nwait 1\nlook\ntap Back\nwait 1\nlook\n");
+		var looks = Looks(output);
+		Assert.Contains("Back is under PackageLockedPopup", output);
+		Assert.Contains("Buy is under PackageLockedPopup", output);
 		Assert.DoesNotContain("PackageLockedPopup", looks[0]);
 		Assert.Contains("HintPopup", looks[0]);
 		Assert.DoesNotContain("HintPopup", looks[1]);
-		Assert.Contains("scene: IntroScene", looks[1]);
+		Assert.Contains("scene: PackageScene", looks[1]);
+		Assert.Contains("scene: IntroScene", looks[2]);
 	}
 }

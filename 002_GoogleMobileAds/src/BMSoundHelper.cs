@@ -1,5 +1,4 @@
 using UnityEngine;
-using Holoville.HOTween;
 
 /// <summary>
 /// Music and sound effects over two audio sources. The music and effect switches are kept in
@@ -50,8 +49,7 @@ public static class BMSoundHelper {
 	}
 
 	/// <summary>
-	/// Starts the music clipName unless music is off or, without restart, it already plays. With
-	/// fadeTime above 0 it fades in over that many seconds.
+	/// Starts the music clipName unless music is off or, without restart, it already plays.
 	/// </summary>
 	public static void PlayBGM(string clipName, float fadeTime = 0, bool loop = true, bool restart = false) {
 		if(!EnableBGM || (!restart && IsPlaying(clipName))) return;
@@ -59,9 +57,8 @@ public static class BMSoundHelper {
 		source.Stop();
 		source.clip = Resources.Load<AudioClip>(clipName);
 		source.loop = loop;
-		source.volume = fadeTime > 0 ? 0 : volumeMaster * volumeBGM;
+		source.volume = volumeMaster * volumeBGM;
 		source.Play();
-		if(fadeTime > 0) HOTween.To(source, fadeTime, "volume", volumeMaster * volumeBGM);
 	}
 
 	public static void StopBGM() {

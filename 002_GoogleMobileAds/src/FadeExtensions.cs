@@ -4,7 +4,7 @@ using Holoville.HOTween.Core;
 
 /// <summary>
 /// Fades of the alpha of sprites, texts and materials. A GameObject fades its own sprite (else its
-/// text, else its renderer's material); a Transform fades every active sprite and text below it.
+/// text, else its renderer's material); a Transform fades every sprite and text below it, shown or not.
 /// </summary>
 public static class FadeExtensions {
 
@@ -50,8 +50,8 @@ public static class FadeExtensions {
 	}
 
 	static System.Collections.Generic.List<object> Targets(Transform t) {
-		var list = new System.Collections.Generic.List<object>(t.GetComponentsInChildren<tk2dSprite>());
-		list.AddRange(t.GetComponentsInChildren<tk2dTextMesh>());
+		var list = new System.Collections.Generic.List<object>(t.GetComponentsInChildren<tk2dSprite>(true));
+		list.AddRange(t.GetComponentsInChildren<tk2dTextMesh>(true));
 		return list;
 	}
 

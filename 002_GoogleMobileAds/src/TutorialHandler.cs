@@ -19,8 +19,6 @@ public class TutorialHandler : MonoBehaviour {
 
 	public void Register ( PuzzleCtrl _puzzleCtrl ) 
 	{
-		// The tutorial step is reset for each scene entry; it moves forward only in DeActivate.
-		tutorialCount = 0;
 		puzzleCtrl = _puzzleCtrl;
 		puzzleCtrl.onBeginSimulation += OnMsgBeginSimulation;
 	}
@@ -38,6 +36,10 @@ public class TutorialHandler : MonoBehaviour {
 
 		Data.Package package = DataContainer<Data.Root>.Data.currentPackage;
 		Data.Level level = DataContainer<Data.Root>.Data.currentLevel;
+
+		// The tutorial step starts again whenever a level is laid out (first entry, Next, Retry,
+		// Undo); it moves forward only in DeActivate.
+		if( puzzleCtrl.moveCount == 0 ) tutorialCount = 0;
 
 		// The first two Alps levels show a finger for the first hint move only, while no move has
 		// been made.

@@ -35,9 +35,6 @@ public static class MenuLayouts {
 	static GameObject SceneRoot(string name) {
 		var root = Ui.Obj(name);
 		Ui.Add<ZoomInOutEffect>(root);
-		var fader = Ui.Add<SceneFader>(root);
-		fader.fadeGameObjects = new GameObject[0];
-		fader.fadeMaterials = new Material[0];
 		return root;
 	}
 
@@ -65,8 +62,9 @@ public static class MenuLayouts {
 		h.btnExpansionEffect = Effect("ExpansionEffect", root, 0, -0.5f);
 		h.btnArcade = Button("Arcade", root, root, "OnClickArcade", "btn_arcade", 0, -2);
 		h.btnArcadeEffect = Effect("ArcadeEffect", root, 0, -2);
-		Button("Restore", root, root, "OnClickRestore", "btn_restore", -2.5f, -5);
-		Button("Feedback", root, root, "OnClickSendFeedback", "btn_feedback", 2.5f, -5);
+		var restore = Button("Restore", root, root, "OnClickRestore", "btn_restore", -2.5f, -5);
+		var feedback = Button("Feedback", root, root, "OnClickSendFeedback", "btn_feedback", 2.5f, -5);
+		Ui.Fader(root, h.store.gameObject, h.achieve.gameObject, h.btnClassic, h.btnExpansion, h.btnArcade, restore, feedback);
 	}
 
 	static void Packages() {
@@ -92,6 +90,7 @@ public static class MenuLayouts {
 		p.playIconEffect = Effect("PlayIconEffect", tile.gameObject, 0, -1.5f);
 		tile.gameObject.SetActive(false);
 		h.scrollPage.pagePrefab = tile.gameObject;
+		Ui.Fader(root, scroll, h.arrowLeft, h.arrowRight, h.unlockAllPackage, h.totalStarCount.gameObject);
 	}
 
 	static void Stages() {
@@ -121,6 +120,7 @@ public static class MenuLayouts {
 		};
 		level.gameObject.SetActive(false);
 		h.scrollPage.levelPrefab = level.gameObject;
+		Ui.Fader(root, h.title.gameObject, scroll);
 	}
 
 	static void Loading() {
@@ -160,7 +160,8 @@ public static class MenuLayouts {
 	}
 
 	/// <summary>
-	/// A popup root: a curtain over the screen and a window that zooms in and out.
+	/// A popup root: a curtain over the screen and a window that zooms in and out, with the nested
+	/// fader that PopupFader needs to fade in.
 	/// </summary>
 	static GameObject Popup(string name) {
 		var root = Ui.Obj(name);
@@ -168,6 +169,7 @@ public static class MenuLayouts {
 		fader.planeBG = Ui.Add<PopupPlane>(Ui.Sprite("Curtain", root, "popup_curtain").gameObject);
 		fader.fadeGameObjects = new GameObject[0];
 		var window = Ui.Obj("Window", root);
+		Ui.Add<PopupFader>(window).fadeGameObjects = new[] { window };
 		Ui.Sprite("Frame", window, "popup_frame");
 		Ui.Add<ZoomInOutEffect>(root).target = window.transform;
 		return window;

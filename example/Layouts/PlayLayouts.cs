@@ -34,7 +34,7 @@ public static class PlayLayouts {
 		var hint = Ui.Button("Hint", root, root, "OnClickHint", "btn_hint", 4, 17);
 		h.hintCount = Ui.Text("hintCount", hint.gameObject, "", 0.8f, -0.5f);
 		h.effects = new[] { Ui.Add<TopUIEffect>(undo.gameObject), Ui.Add<TopUIEffect>(top), Ui.Add<TopUIEffect>(hint.gameObject) };
-		Ui.Button("Back", root, root, "OnClickBack", "btn_back", -6, 19);
+		var back = Ui.Button("Back", root, root, "OnClickBack", "btn_back", -6, 19);
 		h.puzzleCtrl = Board(root);
 		h.moveCount = Ui.Obj("moveCount", root, 0, -2.7f);
 		h.fingerText = Ui.Text("fingerText", h.moveCount, "");
@@ -52,6 +52,7 @@ public static class PlayLayouts {
 		t.text = Ui.Text("text", t.Form, "", 0, 10);
 		t.tapToPlay = Ui.Button("TapToPlay", t.Form, tutorialObj, "OnClickAny", "tap_to_play", 0, 6).gameObject;
 		h.tutorial = t;
+		Ui.Fader(root, h.levelText.gameObject, undo.gameObject, hint.gameObject, back.gameObject, h.fingerText.gameObject);
 	}
 
 	static void ArcadePlayScene() {
@@ -62,7 +63,8 @@ public static class PlayLayouts {
 		h.scoreText = Ui.Text("scoreText", root, "0", 0, 18);
 		h.highScoreText = Ui.Text("highScoreText", root, "", 4, 18);
 		h.pointText = Ui.Text("pointText", root, "", 0, 16.5f);
-		Ui.Button("Back", root, root, "OnClickBack", "btn_back", -6, 19);
+		var back = Ui.Button("Back", root, root, "OnClickBack", "btn_back", -6, 19);
+		Ui.Fader(root, h.scoreText.gameObject, h.highScoreText.gameObject, back.gameObject);
 	}
 
 	static GameObject BlockPrefab() {

@@ -119,8 +119,6 @@ namespace UnityEngine {
 		public string name;
 		internal bool destroyed;
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
 		public static Object Instantiate(Object original) {
 			var comp = original as Component;
 			var go = comp != null ? comp.gameObject : (GameObject)original;
@@ -148,7 +146,6 @@ namespace UnityEngine {
 		bool active = true;
 		Transform tr;
 
-		public GameObject() : this("GameObject") {}
 		public GameObject(string name) {
 			this.name = name;
 			tr = new Transform();
@@ -227,12 +224,11 @@ namespace UnityEngine {
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 
-		/// <summary>Finds an active object by name, or by a path "Parent/Child".</summary>
+		/// <summary>Finds an active object by name.</summary>
 		public static GameObject Find(string name) {
-			var parts = name.Split('/');
 			for (int i = Engine.objects.Count - 1; i >= 0; i--) {
 				var go = Engine.objects[i];
-				if (go.activeInHierarchy && go.MatchesPath(parts)) return go;
+				if (go.activeInHierarchy && go.name == name) return go;
 			}
 			return null;
 		}
@@ -306,7 +302,6 @@ namespace UnityEngine {
 		public Renderer renderer { get { return owner.GetComponent<Renderer>(); } }
 		public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class { return owner.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			owner.SendMessage(methodName, value, options);
 		}
@@ -364,11 +359,6 @@ namespace UnityEngine {
 			return co;
 		}
 
-		public Coroutine StartCoroutine(string methodName) {
-			var m = Engine.FindMethod(GetType(), methodName, null);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
-
 		public void StopAllCoroutines() {
 			foreach (var co in routines) co.done = true;
 			routines.Clear();
@@ -382,8 +372,6 @@ namespace UnityEngine {
 					if (w != null && Engine.time < w.until) return;
 					var www = co.waitOn as WWW;
 					if (www != null) www.Wait();
-					var inner = co.waitOn as Coroutine;
-					if (inner != null && !inner.done) return;
 					co.waitOn = null;
 				}
 				if (co.stack.Count == 0) { co.done = true; break; }

@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine's value types and small components: Transform, Vector3, Color, Mathf, Random, Time,
 // Debug, Camera, Renderer, Material, ParticleSystem, audio, Screen, SystemInfo, Handheld and the engine's enums.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		Transform parentT;
 		List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
@@ -24,7 +23,6 @@ namespace UnityEngine {
 		internal List<Transform> Children() { return new List<Transform>(children); }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return Children().GetEnumerator(); }
 
 		public Transform Find(string path) {
 			Transform t = this;
@@ -50,17 +48,10 @@ namespace UnityEngine {
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
-		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
-		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-		public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
-		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		internal Vector3 Inverse() { return new Vector3(x == 0 ? 0 : 1 / x, y == 0 ? 0 : 1 / y, z == 0 ? 0 : 1 / z); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
@@ -80,11 +71,9 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public static int Min(int a, int b) { return Math.Min(a, b); }
-		public static float Min(float a, float b) { return Math.Min(a, b); }
 		public static int Max(int a, int b) { return Math.Max(a, b); }
 		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
@@ -100,7 +89,6 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		public static float time { get { return Engine.time; } }
 		public static float deltaTime { get { return Engine.FrameTime; } }
 		public static float realtimeSinceStartup { get { return Engine.time; } }
 	}
@@ -146,15 +134,14 @@ namespace UnityEngine {
 	public class ParticleSystem : Component {
 		public Color startColor = Color.white;
 		public float duration = 1f;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() {}
+		public void Stop() {}
 		public void Clear() {}
 	}
 
 	public class AudioClip : Object {}
 
-	/// <summary>Plays nothing: prints what it plays and stops, so a run shows the music.</summary>
+	/// <summary>Plays nothing: prints what it plays and stops, so a run shows the music and the effects.</summary>
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1;
@@ -162,7 +149,7 @@ namespace UnityEngine {
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; Debug.Log("audio: play " + (clip != null ? clip.name : "")); }
 		public void Stop() { if (isPlaying) Debug.Log("audio: stop " + (clip != null ? clip.name : "")); isPlaying = false; }
-		public void PlayOneShot(AudioClip sound, float volumeScale = 1) {}
+		public void PlayOneShot(AudioClip sound, float volumeScale = 1) { Debug.Log("audio: play " + sound.name); }
 	}
 
 	public static class Screen {

@@ -24,11 +24,6 @@ namespace PriveLio.Promotion
 			return banner;
 		}
 
-		public int GetBannerHeightInPixel()
-		{
-			return GetBannerHeightInPixelImpl();
-		}
-
 		public void Show()
 		{
 			if(destroyed)

@@ -8,8 +8,6 @@ namespace PriveLio.Promotion
 	/// </summary>
 	public abstract class Interstitial
 	{
-		public static bool EnableImpressionLog = true;
-
 		string adNetwork;
 		bool loading;
 		bool loaded;
@@ -66,8 +64,7 @@ namespace PriveLio.Promotion
 
 		protected void SendImpressionLog(bool leftApplication)
 		{
-			if(EnableImpressionLog)
-				DWATTHelper.logEvent("impression", "interstitial", adNetwork, leftApplication ? "1" : "0");
+			DWATTHelper.logEvent("impression", "interstitial", adNetwork, leftApplication ? "1" : "0");
 		}
 
 		protected abstract void OnLoad(Action<bool> callback);
