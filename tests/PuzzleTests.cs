@@ -31,9 +31,12 @@ public class PuzzleJobTests {
 	[Fact]
 	public void ClassicPlayCountsMovesStarsFailRetryNextAndUndoHint() {
 		var prefs = HostRun.NewPrefs();
-		var looks = Looks(HostRun.Run(Start + ToAlps + "tap Level1\nwait 3\n" + Shuffle + Shuffle + "wait 1\nlook\ntap Retry\nwait 2\nlook\n"
+		var output = HostRun.Run(Start + ToAlps + "tap Level1\nwait 3\n" + Shuffle + Shuffle + "wait 1\nlook\ntap Retry\nwait 2\nlook\n"
 			+ Shuffle + Drag(5, 2, 6, 2) + "wait 1\nlook\ntap Retry\nwait 2\n" + Drag(5, 2, 6, 2) + "wait 1\nlook\ntap Next\nwait 2\nlook\n"
-			+ "tap Back\nwait 3\nlook\n", prefs));
+			+ "tap Back\nwait 3\nlook\n", prefs);
+		// Pooled blocks and crash effects handed out again start over with no SendMessage error.
+		Assert.DoesNotContain("has no receiver", output);
+		var looks = Looks(output);
 		Assert.Contains("fingerText \"move 4/1\"", looks[0]);
 		Assert.Contains("FailPopup", looks[0]);
 		Assert.Contains("fingerText \"move 0/1\"", looks[1]);

@@ -302,6 +302,7 @@ namespace UnityEngine {
 		public Renderer renderer { get { return owner.GetComponent<Renderer>(); } }
 		public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class { return owner.GetComponentsInChildren<T>(includeInactive); }
+		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			owner.SendMessage(methodName, value, options);
 		}
