@@ -8,6 +8,7 @@ namespace ChartboostSDK {
 
 	public class Chartboost {
 		public event Action<string, CBImpressionError> DidFailToLoadRewardedVideo;
+		public event Action<string> DidCacheRewardedVideo;
 		public event Action<string> DidCloseRewardedVideo;
 
 		string appId;
@@ -30,6 +31,7 @@ namespace ChartboostSDK {
 				}
 				cached.Add(location);
 				Debug.Log("Chartboost video cached for " + location);
+				if (DidCacheRewardedVideo != null) DidCacheRewardedVideo(location);
 			});
 		}
 

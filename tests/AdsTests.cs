@@ -130,6 +130,18 @@ public class AdsTests {
 		Assert.DoesNotContain("Chartboost video playing", output);
 	}
 
+	[Fact]
+	public void StartVideoPlaysOnceCachedAndServerConfigurationOverAnExpiredCacheGetsItsAds() {
+		var output = Run("wait 8\n", Config(Zone("start", "video:1"), Order("video", "VideoAd", "cb")));
+		Assert.Contains("Chartboost video playing", output);
+
+		// Ads were loaded from the expired cached copy before the server's answer replaced it.
+		var config = Config(Zone("PackageScene", "ad:1"), Order("ad", "Interstitial", "ad"), "'intervalSec':[1]");
+		output = Run("wait 3\ntap Classic\nwait 6\n", config, Prefs("BMAdconfiguration", config, "BMAdconfExpireDate", System.DateTime.Now.AddHours(-1).ToString()));
+		Assert.Equal(1, AdConfigServer.Requests);
+		Assert.Contains("AdMob interstitial ad opened", output);
+	}
+
 	[Theory]
 	[InlineData(0, 0)]
 	[InlineData(5, 1)]

@@ -63,6 +63,8 @@ public class DataTests {
 		var comparer = new AlphanumComparator.AlphanumComparator();
 		Assert.True(comparer.Compare("a2", "a10") < 0);
 		Assert.True(comparer.Compare("a", "a1") < 0);
+		// Digit runs past int's range (timestamps, serial numbers) still compare by value.
+		Assert.True(comparer.Compare("log_20261215001122", "log_20261215001123") < 0);
 		var names = new[] { "level10", "level2", "level1" };
 		Array.Sort(names, comparer);
 		Assert.Equal(new[] { "level1", "level2", "level10" }, names);

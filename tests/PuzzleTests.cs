@@ -36,6 +36,8 @@ public class PuzzleJobTests {
 			+ "tap Back\nwait 3\nlook\n", prefs);
 		// Pooled blocks and crash effects handed out again start over with no SendMessage error.
 		Assert.DoesNotContain("has no receiver", output);
+		// The retry after the fail is tracked as a stage of its own, as is the retry after the clear.
+		Assert.Equal(2, Count(output, "analytics: stage Alps_1 cleared"));
 		var looks = Looks(output);
 		Assert.Contains("fingerText \"move 4/1\"", looks[0]);
 		Assert.Contains("FailPopup", looks[0]);

@@ -214,6 +214,10 @@ public class AdManager : MonoBehaviour {
 			return;
 		}
 		
+		if (adIndex >= adIntervalSec.Length) {
+			return;
+		}
+		
 		// Extends only the current interval slot. The change lasts until adIndex moves on or the
 		// table is replaced by a loaded configuration.
 		adIntervalSec[adIndex] += sec;
@@ -270,8 +274,8 @@ public class AdManager : MonoBehaviour {
 			return;
 		}
 		
-		// Ad instances and group picks are created only once, on the first Update after the
-		// configuration exists and the manager is enabled.
+		// Ad instances and group picks are created on the first Update after a configuration
+		// arrives and the manager is enabled.
 		if (!adInstanceReady) {
 			LoadAd();
 			
@@ -379,10 +383,8 @@ public class AdManager : MonoBehaviour {
 			// that are currently disabled, such as after a failed load.
 			if (order.refreshTime > 0 || (order.refreshTime == 0 && order.enable == 0)) {
 				if (Time.realtimeSinceStartup < order.nextAdLoadTime) {
-					// This returns from the whole method, not just the current order, so one order
-					// that is not yet due stops every order after it from being checked on this
-					// pass.
-					return;
+					// An order that is not yet due is skipped; the orders after it are still checked.
+					continue;
 				}
 				
 				ReloadAd(order);
@@ -403,16 +405,15 @@ public class AdManager : MonoBehaviour {
 					weight += zoneList.weight;
 				}
 				
-				// Weighted pick: the roll is drawn from 0 to total weight plus one, and the first
-				// entry that brings the remainder below 1 wins. With weights 3 and 1 the roll
-				// spans 0 to 5; a roll under 4 picks the first entry, and a roll from 4 up to 5
-				// leaves 1 or more after both, so nothing is picked.
-				float selectedWeight = UnityEngine.Random.Range(0.0f, weight + 1);
+				// Weighted pick: the roll is drawn from 0 to the total weight, and the first entry
+				// that brings the remainder to 0 or below wins. With weights 3 and 1 a roll up to 3
+				// picks the first entry and a higher one the second.
+				float selectedWeight = UnityEngine.Random.Range(0.0f, weight);
 				
 				for (int i = 0; i < weightArray.Count; i++) {
 					selectedWeight -= weightArray[i];
 					
-					if (selectedWeight < 1.0f) {
+					if (selectedWeight <= 0.0f) {
 						resultOrderId = zoneGroup.zoneList[i].zoneId;
 						
 						break;
@@ -446,12 +447,12 @@ public class AdManager : MonoBehaviour {
 				weight += zoneList.weight;
 			}
 			
-			float selectedWeight = UnityEngine.Random.Range(0.0f, weight + 1);
+			float selectedWeight = UnityEngine.Random.Range(0.0f, weight);
 			
 			for (int i = 0; i < weightArray.Count; i++) {
 				selectedWeight -= weightArray[i];
 				
-				if (selectedWeight < 1.0f) {
+				if (selectedWeight <= 0.0f) {
 					resultOrderId = zoneGroup.zoneList[i].zoneId;
 					
 					break;
@@ -481,7 +482,13 @@ public class AdManager : MonoBehaviour {
 				
 				break;
 			case "VideoAd":
-				PriveLio.Promotion.VideoAd videoAd = PriveLio.Promotion.VideoAd.Create(order.adNetwork, order.key1, order.key2);
+				PriveLio.Promotion.VideoAd videoAd = PriveLio.Promotion.VideoAd.Create(order.adNetwork, order.key1, order.key2, (success) => {
+					if (order.loadedCallback != null) {
+						order.loadedCallback(success);
+						
+						order.loadedCallback = null;
+					}
+				});
 				
 				order.instance = videoAd;
 				
@@ -658,8 +665,8 @@ public class AdManager : MonoBehaviour {
 			}
 			
 			// Start interstitials and videos are shown only after their next load finishes. The
-			// callback is stored on the order and consumed by LoadInterstitial, which clears it
-			// after one call.
+			// callback is stored on the order and consumed by LoadInterstitial or the video's load
+			// callback, which clear it after one call.
 			if (z.condition == "start" && order.adType != "Banner") {
 				order.loadedCallback = (bool success) => {
 					StartCoroutine(coShowDelayedAd(order, z, explicitOrder, onClose));
@@ -943,15 +950,15 @@ public class AdManager : MonoBehaviour {
 			return null;
 		}
 		
-		// Same roll as in the group pick: weights 2 and 2 give a range of 0 to 5, and a roll from
-		// 4 to 5 returns null even though both orders are enabled. Only orders with enable == 1
-		// and not in disableOrderList count toward the total.
-		float selectedWeight = UnityEngine.Random.Range(0.0f, weight + 1);
+		// Same roll as in the group pick: weights 2 and 2 give a range of 0 to 4, each order
+		// taking half. Only orders with enable == 1 and not in disableOrderList count toward the
+		// total.
+		float selectedWeight = UnityEngine.Random.Range(0.0f, weight);
 		
 		for (int i = 0; i < weightArray.Count; i++) {
 			selectedWeight -= weightArray[i];
 			
-			if (selectedWeight < 1.0f) {
+			if (selectedWeight <= 0.0f) {
 				resultOrderId = orderIdArray[i];
 				
 				break;
@@ -1092,6 +1099,8 @@ public class AdManager : MonoBehaviour {
 		} else if (www.text != null && www.text != string.Empty){
 			try {
 				adConfiguration = JsonFx.Json.JsonReader.Deserialize<AdManager.AdConfiguration>(www.text);
+				// The new orders have no instances yet: the next Update loads them and the groups.
+				adInstanceReady = false;
 				
 				if (adConfiguration != null) {
 					if (adConfiguration.customIntervalSecInfo != null) {

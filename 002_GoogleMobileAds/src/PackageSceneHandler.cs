@@ -145,13 +145,13 @@ public class PackageSceneHandler : MonoBehaviour, IScrollPage, IHandlerBase, IGa
 	}
 
 	/// <summary>
-	/// With a single page, index 0 matches first, so the right arrow still shows.
+	/// With a single page, index 0 matches first and shows no arrow.
 	/// </summary>
 	void SetArrow() {
 		int totalPage = DataContainer<Root>.Data.currentPackageTables.packages.Length;
 		
 		if(scrollPage.PageIndex == 0) {
-			arrowRight.SetActive(true);
+			arrowRight.SetActive(totalPage > 1);
 			arrowLeft.SetActive(false);
 		}
 		else if(scrollPage.PageIndex == totalPage-1) {

@@ -157,9 +157,9 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		
 		puzzleCtrl.LoadStage (level);
 		
-		if (!doneSlide) {
+		if (!doneSlide || !isStartDwatt) {
 			// A slide-in load starts a stage event; undo and hint reloads pass doneSlide and stay
-			// within the running event.
+			// within the running event, or start one when the last has ended (a retry after a fail).
 			this.isStartDwatt = true;
 			DWATTHelper.startStageEvent(string.Format("{0}_{1}", DataContainer<Data.Root>.Data.currentPackage.name, DataContainer<Data.Root>.Data.currentLevel.num+1));
 		}
@@ -475,6 +475,7 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			if (NextLevel () == false) {
 				Back (false);
 			}
+			StartCoroutine(AniMoveCount());
 		}
 		else if( lastShowDateTime == "none" )
 		{

@@ -386,6 +386,7 @@ namespace UnityEngine {
 				if (cur is WaitForSeconds) { ((WaitForSeconds)cur).until = Engine.time + ((WaitForSeconds)cur).seconds; co.waitOn = cur; return; }
 				if (cur is IEnumerator) { co.stack.Push((IEnumerator)cur); continue; }
 				co.waitOn = cur;
+				return;
 			}
 			routines.Remove(co);
 		}

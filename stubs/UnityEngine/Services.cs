@@ -107,7 +107,7 @@ namespace UnityEngine {
 			});
 		}
 
-		/// <summary>The engine waits here when a coroutine yields this request, so the answer comes within the frame.</summary>
+		/// <summary>The engine waits here at the coroutine step after a coroutine yields this request, so the answer comes after Update.</summary>
 		internal void Wait() { try { request.Wait(); } catch (AggregateException) {} }
 		public string text { get { Wait(); return request.Status == TaskStatus.RanToCompletion ? request.Result : null; } }
 		public string error {

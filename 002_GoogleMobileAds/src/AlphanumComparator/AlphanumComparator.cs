@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Numerics;
 using System.Text;
 
 namespace AlphanumComparator
@@ -37,8 +38,8 @@ namespace AlphanumComparator
                 return 0;
             }
 
-            int thisMarker = 0, thisNumericChunk = 0;
-            int thatMarker = 0, thatNumericChunk = 0;
+            int thisMarker = 0, thatMarker = 0;
+            BigInteger thisNumericChunk = 0, thatNumericChunk = 0;
 
             while ((thisMarker < s1.Length) || (thatMarker < s2.Length))
             {
@@ -78,12 +79,11 @@ namespace AlphanumComparator
                 }
 
                 int result = 0;
-                // Two digit chunks compare as numbers, so "007" equals "7". A run longer than int
-                // range throws an OverflowException.
+                // Two digit chunks compare as numbers of any length, so "007" equals "7".
                 if (char.IsDigit(thisChunk[0]) && char.IsDigit(thatChunk[0]))
                 {
-                    thisNumericChunk = Convert.ToInt32(thisChunk.ToString());
-                    thatNumericChunk = Convert.ToInt32(thatChunk.ToString());
+                    thisNumericChunk = BigInteger.Parse(thisChunk.ToString());
+                    thatNumericChunk = BigInteger.Parse(thatChunk.ToString());
 
                     if (thisNumericChunk < thatNumericChunk)
                     {

@@ -96,9 +96,10 @@ namespace PriveLio.Promotion
 			Debugger.Assert(sender == admob, "sender not match");
 			
 			// A failure after an earlier successful load keeps the existing view. Only a view that
-			// never loaded is destroyed.
+			// never loaded is destroyed, and the banner counts as destroyed so it is not used again.
 			if(!isLoaded) {
 				admob.Destroy();
+				destroyed = true;
 			}
 			Debug.LogWarning("AdMobBannerImpl.OnAdFailedToLoad : " + args.Message);
 		}

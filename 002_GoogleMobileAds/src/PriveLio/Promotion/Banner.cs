@@ -12,7 +12,7 @@ namespace PriveLio.Promotion
 		public static bool EnableImpressionLog = true;
 
 		protected bool visible;
-		bool destroyed;
+		protected bool destroyed;
 
 		public static Banner Create(string adNetwork, string key1, string key2, Action<bool> callback)
 		{

@@ -10,12 +10,16 @@ namespace PriveLio.Promotion
 		Chartboost chartboost;
 		Action<bool> closeCallback;
 
-		public ChartboostVideoAdImpl(string appId, string appSignature)
+		public ChartboostVideoAdImpl(string appId, string appSignature, Action<bool> loadCallback)
 		{
 			if(Context.ChartBoost == null)
 				Context.ChartBoost = new Chartboost(appId, appSignature);
 			chartboost = Context.ChartBoost;
-			chartboost.DidFailToLoadRewardedVideo += (loc, error) => Debug.LogWarning("ChartboostVideoAdImpl: no video at " + loc + ": " + error);
+			chartboost.DidFailToLoadRewardedVideo += (loc, error) => {
+				Debug.LogWarning("ChartboostVideoAdImpl: no video at " + loc + ": " + error);
+				Platform.SafeCallback(loadCallback, false);
+			};
+			chartboost.DidCacheRewardedVideo += (loc) => Platform.SafeCallback(loadCallback, true);
 			chartboost.DidCloseRewardedVideo += OnClose;
 			chartboost.CacheRewardedVideo(location);
 		}
