@@ -30,15 +30,15 @@ public sealed class DataBuilder : TypeModel {
 		typeof(Data.Root),
 	};
 
-	private static void Write(Data.GameData GameData, ProtoWriter dest) {
+	private static void Write(Data.GameData gameData, ProtoWriter dest) {
 		// Only the exact type is accepted. This model has no subtype handling, so a derived
 		// instance would lose its extra fields; it is rejected here instead.
-		if (GameData.GetType() != typeof(Data.GameData)) {
-			TypeModel.ThrowUnexpectedSubtype(typeof(Data.GameData), GameData.GetType());
+		if (gameData.GetType() != typeof(Data.GameData)) {
+			TypeModel.ThrowUnexpectedSubtype(typeof(Data.GameData), gameData.GetType());
 		}
 		// A null key leaves field 1 out entirely. An empty string is still written, so "" and null
 		// come back as different values.
-		String tmp_key = GameData.key;
+		String tmp_key = gameData.key;
 		if (tmp_key != null) {
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
 			ProtoWriter.WriteString(tmp_key, dest);
@@ -87,20 +87,20 @@ public sealed class DataBuilder : TypeModel {
 		return value;
 	}
 
-	private static void Write(Data.Level Level, ProtoWriter dest) {
-		if (Level.GetType() != typeof(Data.Level)) {
-			TypeModel.ThrowUnexpectedSubtype(typeof(Data.Level), Level.GetType());
+	private static void Write(Data.Level level, ProtoWriter dest) {
+		if (level.GetType() != typeof(Data.Level)) {
+			TypeModel.ThrowUnexpectedSubtype(typeof(Data.Level), level.GetType());
 		}
 		// Field numbers here (1, 2, 100) are the stored format. Renumbering a field makes existing
 		// data load without it.
-		byte[] tmp_blocks = Level.blocks;
+		byte[] tmp_blocks = level.blocks;
 		if (tmp_blocks != null) {
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
 			ProtoWriter.WriteBytes(tmp_blocks, dest);
 		}
 		// Each hint is its own field-2 entry. Null entries are skipped, so [a, null, b] reads back
 		// as [a, b] and the later hints shift down one index.
-		byte[][] tmp_hints = Level.hints;
+		byte[][] tmp_hints = level.hints;
 		if (tmp_hints != null) {
 			foreach (byte[] value in tmp_hints) {
 				if (value == null) {
@@ -110,7 +110,7 @@ public sealed class DataBuilder : TypeModel {
 				ProtoWriter.WriteBytes(value, dest);
 			}
 		}
-		String tmp_key = Level.key;
+		String tmp_key = level.key;
 		if (tmp_key != null) {
 			ProtoWriter.WriteFieldHeader(100, WireType.String, dest);
 			ProtoWriter.WriteString(tmp_key, dest);
@@ -144,7 +144,7 @@ public sealed class DataBuilder : TypeModel {
 						value = new Data.Level();
 						ProtoReader.NoteObject(value, source);
 					}
-					byte[][] tmp_hints1 = value.hints;
+					byte[][] old_hints = value.hints;
 					byte[][] array;
 					var read_hints = new List<byte[]>();
 					int num_hints = source.FieldNumber;
@@ -153,17 +153,13 @@ public sealed class DataBuilder : TypeModel {
 						// each other.
 						read_hints.Add(ProtoReader.AppendBytes(null, source));
 					} while (source.TryReadFieldHeader(num_hints));
-					var tmp_hints2 = tmp_hints1;
-					num_hints = (tmp_hints1 != null) ? tmp_hints2.Length : 0;
+					num_hints = (old_hints != null) ? old_hints.Length : 0;
 					array = new byte[num_hints + read_hints.Count][];
 					if (num_hints != 0) {
-						tmp_hints1.CopyTo(array, 0);
+						old_hints.CopyTo(array, 0);
 					}
 					read_hints.CopyTo(array, num_hints);
-					byte[][] read_hints2 = array;
-					if(read_hints2 != null) {
-						value.hints = read_hints2;
-					}
+					value.hints = array;
 					break;
 				}
 				case 100: {
@@ -194,11 +190,11 @@ public sealed class DataBuilder : TypeModel {
 		return value;
 	}
 
-	private static void Write(Data.LevelTables LevelTables, ProtoWriter dest) {
-		if (LevelTables.GetType() != typeof(Data.LevelTables)) {
-			TypeModel.ThrowUnexpectedSubtype(typeof(Data.LevelTables), LevelTables.GetType());
+	private static void Write(Data.LevelTables levelTables, ProtoWriter dest) {
+		if (levelTables.GetType() != typeof(Data.LevelTables)) {
+			TypeModel.ThrowUnexpectedSubtype(typeof(Data.LevelTables), levelTables.GetType());
 		}
-		Data.Level[] tmp_levels = LevelTables.levels;
+		Data.Level[] tmp_levels = levelTables.levels;
 		if (tmp_levels != null) {
 			// Null levels are skipped like null hints, so the indices of the levels after them
 			// shift.
@@ -223,7 +219,7 @@ public sealed class DataBuilder : TypeModel {
 						value = new Data.LevelTables();
 						ProtoReader.NoteObject(value, source);
 					}
-					Data.Level[] tmp_levels1 = value.levels;
+					Data.Level[] old_levels = value.levels;
 					Data.Level[] array;
 					var read_levels = new List<Data.Level>();
 					int num_levels = source.FieldNumber;
@@ -238,17 +234,13 @@ public sealed class DataBuilder : TypeModel {
 						ProtoReader.EndSubItem(token, source);
 						read_levels.Add(item);
 					} while (source.TryReadFieldHeader(num_levels));
-					var tmp_levels2 = tmp_levels1;
-					num_levels = (tmp_levels1 != null) ? tmp_levels2.Length : 0;
+					num_levels = (old_levels != null) ? old_levels.Length : 0;
 					array = new Data.Level[num_levels + read_levels.Count];
 					if (num_levels != 0) {
-						tmp_levels1.CopyTo(array, 0);
+						old_levels.CopyTo(array, 0);
 					}
 					read_levels.CopyTo(array, num_levels);
-					Data.Level[] read_levels2 = array;
-					if(read_levels2 != null) {
-						value.levels = read_levels2;
-					}
+					value.levels = array;
 					break;
 				}
 				default: {
@@ -268,11 +260,11 @@ public sealed class DataBuilder : TypeModel {
 		return value;
 	}
 
-	private static void Write(Data.Options Options, ProtoWriter dest) {
-		if (Options.GetType() != typeof(Data.Options)) {
-			TypeModel.ThrowUnexpectedSubtype(typeof(Data.Options), Options.GetType());
+	private static void Write(Data.Options options, ProtoWriter dest) {
+		if (options.GetType() != typeof(Data.Options)) {
+			TypeModel.ThrowUnexpectedSubtype(typeof(Data.Options), options.GetType());
 		}
-		String tmp_key = Options.key;
+		String tmp_key = options.key;
 		if (tmp_key != null) {
 			ProtoWriter.WriteFieldHeader(100, WireType.String, dest);
 			ProtoWriter.WriteString(tmp_key, dest);
@@ -311,11 +303,11 @@ public sealed class DataBuilder : TypeModel {
 		return value;
 	}
 
-	private static void Write(Data.Package Package, ProtoWriter dest) {
-		if (Package.GetType() != typeof(Data.Package)) {
-			TypeModel.ThrowUnexpectedSubtype(typeof(Data.Package), Package.GetType());
+	private static void Write(Data.Package package, ProtoWriter dest) {
+		if (package.GetType() != typeof(Data.Package)) {
+			TypeModel.ThrowUnexpectedSubtype(typeof(Data.Package), package.GetType());
 		}
-		int tmp_num = Package.num;
+		int tmp_num = package.num;
 		// Zero is the default and is not written, so reading back leaves num at whatever the
 		// target already held. For a fresh object that is 0. The same holds for count and for
 		// isIAP == false.
@@ -325,19 +317,19 @@ public sealed class DataBuilder : TypeModel {
 			// Non-negative values are short.
 			ProtoWriter.WriteInt32(tmp_num, dest);
 		}
-		String tmp_name = Package.name;
+		String tmp_name = package.name;
 		if (tmp_name != null) {
 			ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
 			ProtoWriter.WriteString(tmp_name, dest);
 		}
-		int tmp_count = Package.count;
+		int tmp_count = package.count;
 		if (tmp_count != 0) {
 			ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
 			ProtoWriter.WriteInt32(tmp_count, dest);
 		}
 		// Field 11 is a nested LevelTables sub-message. Unlike the repeated lists, a second
 		// occurrence merges into the existing LevelTables.
-		Data.LevelTables tmp_levelTables = Package.levelTables;
+		Data.LevelTables tmp_levelTables = package.levelTables;
 		if (tmp_levelTables != null) {
 			ProtoWriter.WriteFieldHeader(11, WireType.String, dest);
 			SubItemToken sub_token = ProtoWriter.StartSubItem(tmp_levelTables, dest);
@@ -345,17 +337,17 @@ public sealed class DataBuilder : TypeModel {
 			ProtoWriter.EndSubItem(sub_token, dest);
 		}
 		// Fields 21 and 22 carry the store and inventory IDs. Null means the field is absent.
-		String tmp_shopId = Package.shopId;
+		String tmp_shopId = package.shopId;
 		if (tmp_shopId != null) {
 			ProtoWriter.WriteFieldHeader(21, WireType.String, dest);
 			ProtoWriter.WriteString(tmp_shopId, dest);
 		}
-		String tmp_inventoryId = Package.inventoryId;
+		String tmp_inventoryId = package.inventoryId;
 		if (tmp_inventoryId != null) {
 			ProtoWriter.WriteFieldHeader(22, WireType.String, dest);
 			ProtoWriter.WriteString(tmp_inventoryId, dest);
 		}
-		String tmp_key = Package.key;
+		String tmp_key = package.key;
 		if (tmp_key != null) {
 			ProtoWriter.WriteFieldHeader(100, WireType.String, dest);
 			ProtoWriter.WriteString(tmp_key, dest);
@@ -371,8 +363,7 @@ public sealed class DataBuilder : TypeModel {
 						value = new Data.Package();
 						ProtoReader.NoteObject(value, source);
 					}
-					int read_num = source.ReadInt32();
-					value.num = read_num;
+					value.num = source.ReadInt32();
 					break;
 				}
 				case 2: {
@@ -391,8 +382,7 @@ public sealed class DataBuilder : TypeModel {
 						value = new Data.Package();
 						ProtoReader.NoteObject(value, source);
 					}
-					int read_count = source.ReadInt32();
-					value.count = read_count;
+					value.count = source.ReadInt32();
 					break;
 				}
 				case 11: {
@@ -461,26 +451,26 @@ public sealed class DataBuilder : TypeModel {
 		return value;
 	}
 
-	private static void Write(Data.PackageAchievement PackageAchievement, ProtoWriter dest) {
-		if (PackageAchievement.GetType() != typeof(Data.PackageAchievement)) {
-			TypeModel.ThrowUnexpectedSubtype(typeof(Data.PackageAchievement), PackageAchievement.GetType());
+	private static void Write(Data.PackageAchievement achievement, ProtoWriter dest) {
+		if (achievement.GetType() != typeof(Data.PackageAchievement)) {
+			TypeModel.ThrowUnexpectedSubtype(typeof(Data.PackageAchievement), achievement.GetType());
 		}
-		int tmp_count = PackageAchievement.count;
+		int tmp_count = achievement.count;
 		if (tmp_count != 0) {
 			ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
 			ProtoWriter.WriteInt32(tmp_count, dest);
 		}
-		String tmp_clear = PackageAchievement.clear;
+		String tmp_clear = achievement.clear;
 		if (tmp_clear != null) {
 			ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
 			ProtoWriter.WriteString(tmp_clear, dest);
 		}
-		String tmp_perfect = PackageAchievement.perfect;
+		String tmp_perfect = achievement.perfect;
 		if (tmp_perfect != null) {
 			ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
 			ProtoWriter.WriteString(tmp_perfect, dest);
 		}
-		String tmp_key = PackageAchievement.key;
+		String tmp_key = achievement.key;
 		if (tmp_key != null) {
 			ProtoWriter.WriteFieldHeader(100, WireType.String, dest);
 			ProtoWriter.WriteString(tmp_key, dest);
@@ -496,8 +486,7 @@ public sealed class DataBuilder : TypeModel {
 						value = new Data.PackageAchievement();
 						ProtoReader.NoteObject(value, source);
 					}
-					int read_count = source.ReadInt32();
-					value.count = read_count;
+					value.count = source.ReadInt32();
 					break;
 				}
 				case 2: {
@@ -554,11 +543,11 @@ public sealed class DataBuilder : TypeModel {
 	/// packages (field 1) and achievements (field 3) are separate repeated lists. Neither links an
 	/// achievement to a package by position or key.
 	/// </summary>
-	private static void Write(Data.PackageTables PackageTables, ProtoWriter dest) {
-		if (PackageTables.GetType() != typeof(Data.PackageTables)) {
-			TypeModel.ThrowUnexpectedSubtype(typeof(Data.PackageTables), PackageTables.GetType());
+	private static void Write(Data.PackageTables packageTables, ProtoWriter dest) {
+		if (packageTables.GetType() != typeof(Data.PackageTables)) {
+			TypeModel.ThrowUnexpectedSubtype(typeof(Data.PackageTables), packageTables.GetType());
 		}
-		Data.Package[] tmp_packages = PackageTables.packages;
+		Data.Package[] tmp_packages = packageTables.packages;
 		if (tmp_packages != null) {
 			foreach (Data.Package value in tmp_packages) {
 				if (value == null) {
@@ -570,7 +559,7 @@ public sealed class DataBuilder : TypeModel {
 				ProtoWriter.EndSubItem(token, dest);
 			}
 		}
-		Data.PackageAchievement[] tmp_achievements = PackageTables.achievements;
+		Data.PackageAchievement[] tmp_achievements = packageTables.achievements;
 		if (tmp_achievements != null) {
 			foreach (Data.PackageAchievement value in tmp_achievements) {
 				if (value == null) {
@@ -583,12 +572,12 @@ public sealed class DataBuilder : TypeModel {
 			}
 		}
 		// false is the default and is omitted.
-		bool tmp_isIAP = PackageTables.isIAP;
+		bool tmp_isIAP = packageTables.isIAP;
 		if (tmp_isIAP != false) {
 			ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
 			ProtoWriter.WriteBoolean(tmp_isIAP, dest);
 		}
-		String tmp_key = PackageTables.key;
+		String tmp_key = packageTables.key;
 		if (tmp_key != null) {
 			ProtoWriter.WriteFieldHeader(100, WireType.String, dest);
 			ProtoWriter.WriteString(tmp_key, dest);
@@ -606,7 +595,7 @@ public sealed class DataBuilder : TypeModel {
 					}
 					// Same append-and-drain pattern as hints. The packages already on the object
 					// stay in front of the new ones.
-					Data.Package[] tmp_packages1 = value.packages;
+					Data.Package[] old_packages = value.packages;
 					Data.Package[] array;
 					var read_packages = new List<Data.Package>();
 					int num_packages = source.FieldNumber;
@@ -616,17 +605,13 @@ public sealed class DataBuilder : TypeModel {
 						ProtoReader.EndSubItem(token, source);
 						read_packages.Add(item);
 					} while (source.TryReadFieldHeader(num_packages));
-					var tmp_packages2 = tmp_packages1;
-					num_packages = (tmp_packages1 != null) ? tmp_packages2.Length : 0;
+					num_packages = (old_packages != null) ? old_packages.Length : 0;
 					array = new Data.Package[num_packages + read_packages.Count];
 					if (num_packages != 0) {
-						tmp_packages1.CopyTo(array, 0);
+						old_packages.CopyTo(array, 0);
 					}
 					read_packages.CopyTo(array, num_packages);
-					Data.Package[] read_packages2 = array;
-					if(read_packages2 != null) {
-						value.packages = read_packages2;
-					}
+					value.packages = array;
 					break;
 				}
 				case 3: {
@@ -636,7 +621,7 @@ public sealed class DataBuilder : TypeModel {
 					}
 					// Achievements are appended the same way. Each element starts from a new
 					// object.
-					Data.PackageAchievement[] tmp_achievements1 = value.achievements;
+					Data.PackageAchievement[] old_achievements = value.achievements;
 					Data.PackageAchievement[] array;
 					var read_achievements = new List<Data.PackageAchievement>();
 					int num_achievements = source.FieldNumber;
@@ -646,17 +631,13 @@ public sealed class DataBuilder : TypeModel {
 						ProtoReader.EndSubItem(token, source);
 						read_achievements.Add(item);
 					} while (source.TryReadFieldHeader(num_achievements));
-					var tmp_achievements2 = tmp_achievements1;
-					num_achievements = (tmp_achievements1 != null) ? tmp_achievements2.Length : 0;
+					num_achievements = (old_achievements != null) ? old_achievements.Length : 0;
 					array = new Data.PackageAchievement[num_achievements + read_achievements.Count];
 					if (num_achievements != 0) {
-						tmp_achievements1.CopyTo(array, 0);
+						old_achievements.CopyTo(array, 0);
 					}
 					read_achievements.CopyTo(array, num_achievements);
-					Data.PackageAchievement[] read_achievements2 = array;
-					if(read_achievements2 != null) {
-						value.achievements = read_achievements2;
-					}
+					value.achievements = array;
 					break;
 				}
 				case 5: {
@@ -664,8 +645,7 @@ public sealed class DataBuilder : TypeModel {
 						value = new Data.PackageTables();
 						ProtoReader.NoteObject(value, source);
 					}
-					bool read_isIap = source.ReadBoolean();
-					value.isIAP = read_isIap;
+					value.isIAP = source.ReadBoolean();
 					break;
 				}
 				case 100: {
