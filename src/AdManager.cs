@@ -79,8 +79,8 @@ public class AdManager : MonoBehaviour {
 		
 		[JsonIgnore] public int currentExposeCount = 0;
 		
-		public System.Collections.Generic.List<Zone> IsConditionMatch (string sceneName, bool isEnter) {
-			System.Collections.Generic.List<Zone> result = new System.Collections.Generic.List<Zone>();
+		public List<Zone> IsConditionMatch (string sceneName, bool isEnter) {
+			List<Zone> result = new List<Zone>();
 			foreach (Zone z in zone) {
 				// A zone matches when its condition equals the scene name, its trigger fits the
 				// direction ("in" on enter, anything else on exit) and it is enabled.
@@ -120,7 +120,7 @@ public class AdManager : MonoBehaviour {
 	
 	private int adIndex;
 	
-	private AdManager.AdConfiguration adConfiguration;
+	private AdConfiguration adConfiguration;
 	
 	private float[] adIntervalSec = {
 		120f,
@@ -192,7 +192,7 @@ public class AdManager : MonoBehaviour {
 			return;
 		}
 		
-		foreach(AdManager.AdConfiguration.Order adOrder in adConfiguration.order)
+		foreach(AdConfiguration.Order adOrder in adConfiguration.order)
 		{
 			if(adOrder.instance != null && adOrder.adType == "Banner")
 			{
@@ -243,7 +243,7 @@ public class AdManager : MonoBehaviour {
 		
 		int eCount = 0;
 		
-		foreach (AdManager.AdConfiguration.Zone z in adConfiguration.zone) {
+		foreach (AdConfiguration.Zone z in adConfiguration.zone) {
 			if (z.condition == zoneName && z.enable == 1) {
 				eCount++;
 			}
@@ -325,16 +325,16 @@ public class AdManager : MonoBehaviour {
 		}
 	}
 	
-	public System.Collections.Generic.List<AdManager.AdConfiguration.Order> GetOrderByType(string type) {
+	public List<AdConfiguration.Order> GetOrderByType(string type) {
 		if (adConfiguration == null) {
 			return null;
 		}
 		
 		PriveLio.Diagnostics.Debugger.Assert(type != null && type != string.Empty, "Type is Empty String");
 
-		System.Collections.Generic.List<AdManager.AdConfiguration.Order> result = new System.Collections.Generic.List<AdManager.AdConfiguration.Order>();
+		List<AdConfiguration.Order> result = new List<AdConfiguration.Order>();
 		
-		foreach (AdManager.AdConfiguration.Order o in adConfiguration.order) {
+		foreach (AdConfiguration.Order o in adConfiguration.order) {
 			if (o.adType == type) {
 				result.Add(o);
 			}
@@ -343,7 +343,7 @@ public class AdManager : MonoBehaviour {
 		return result;
 	}
 
-	bool IsAvailableAd(AdManager.AdConfiguration.Order order) {
+	bool IsAvailableAd(AdConfiguration.Order order) {
 		if (order.adType == "Interstitial") {
 			if (order.instance == null) {
 				return false;
@@ -378,7 +378,7 @@ public class AdManager : MonoBehaviour {
 	}
 
 	void RefreshAd() {
-		foreach (AdManager.AdConfiguration.Order order in adConfiguration.order) {
+		foreach (AdConfiguration.Order order in adConfiguration.order) {
 			// Orders with a positive refreshTime get reloaded, and so do orders with refreshTime 0
 			// that are currently disabled, such as after a failed load.
 			if (order.refreshTime > 0 || (order.refreshTime == 0 && order.enable == 0)) {
@@ -393,14 +393,14 @@ public class AdManager : MonoBehaviour {
 	}
 	
 	void ReLoadGroup(string groupId) {
-		foreach (AdManager.AdConfiguration.ZoneGroup zoneGroup in adConfiguration.zoneGroup) {
+		foreach (AdConfiguration.ZoneGroup zoneGroup in adConfiguration.zoneGroup) {
 			if (zoneGroup.id == groupId) {
 				float weight = 0.0f;
 				string resultOrderId = String.Empty;
 				
-				System.Collections.Generic.List<float> weightArray = new System.Collections.Generic.List<float>();
+				List<float> weightArray = new List<float>();
 				
-				foreach (AdManager.AdConfiguration.ZoneGroup.ZoneList zoneList in zoneGroup.zoneList) {
+				foreach (AdConfiguration.ZoneGroup.ZoneList zoneList in zoneGroup.zoneList) {
 					weightArray.Add(zoneList.weight);
 					weight += zoneList.weight;
 				}
@@ -436,13 +436,13 @@ public class AdManager : MonoBehaviour {
 	}
 	
 	void LoadGroup() {
-		foreach (AdManager.AdConfiguration.ZoneGroup zoneGroup in adConfiguration.zoneGroup) {
+		foreach (AdConfiguration.ZoneGroup zoneGroup in adConfiguration.zoneGroup) {
 			float weight = 0.0f;
 			string resultOrderId = String.Empty;
 			
-			System.Collections.Generic.List<float> weightArray = new System.Collections.Generic.List<float>();
+			List<float> weightArray = new List<float>();
 			
-			foreach (AdManager.AdConfiguration.ZoneGroup.ZoneList zoneList in zoneGroup.zoneList) {
+			foreach (AdConfiguration.ZoneGroup.ZoneList zoneList in zoneGroup.zoneList) {
 				weightArray.Add(zoneList.weight);
 				weight += zoneList.weight;
 			}
@@ -471,7 +471,7 @@ public class AdManager : MonoBehaviour {
 	}
 
 	void LoadAd() {
-		foreach (AdManager.AdConfiguration.Order order in adConfiguration.order) {
+		foreach (AdConfiguration.Order order in adConfiguration.order) {
 			switch (order.adType) {
 			case "Interstitial":
 				PriveLio.Promotion.Interstitial interstitial = PriveLio.Promotion.Interstitial.Create(order.adNetwork, order.key1, order.key2);
@@ -503,7 +503,7 @@ public class AdManager : MonoBehaviour {
 		adInstanceReady = true;
 	}
 	
-	void LoadInterstitial(AdManager.AdConfiguration.Order order) {
+	void LoadInterstitial(AdConfiguration.Order order) {
 		if(order.adType != "Interstitial")
 		{
 			return;
@@ -546,7 +546,7 @@ public class AdManager : MonoBehaviour {
 		});
 	}
 	
-	void ReloadAd(AdManager.AdConfiguration.Order order) {
+	void ReloadAd(AdConfiguration.Order order) {
 		switch (order.adType) {
 		case "Interstitial":
 			if (order.instance == null) {
@@ -612,7 +612,7 @@ public class AdManager : MonoBehaviour {
 			return false;
 		}
 
-		System.Collections.Generic.List<AdManager.AdConfiguration.Zone> zone = adConfiguration.IsConditionMatch(sceneName, isEnter);
+		List<AdConfiguration.Zone> zone = adConfiguration.IsConditionMatch(sceneName, isEnter);
 		
 		if (zone.Count > 0) {
 			DisplayAd(zone, onClose);
@@ -623,8 +623,8 @@ public class AdManager : MonoBehaviour {
 		return false;
 	}
 	
-	void DisplayAd (System.Collections.Generic.List<AdManager.AdConfiguration.Zone> zone, Action<bool> onClose = null) {
-		foreach (AdManager.AdConfiguration.Zone z in zone) {
+	void DisplayAd (List<AdConfiguration.Zone> zone, Action<bool> onClose = null) {
+		foreach (AdConfiguration.Zone z in zone) {
 			// "start" and "resume" zones ignore the growing interval; every other zone waits until
 			// recentAdShowedTime + adIntervalSec[adIndex] has passed.
 			var checkInterval = !( z.condition == "start" || z.condition == "resume");
@@ -638,14 +638,14 @@ public class AdManager : MonoBehaviour {
 				ReLoadGroup(z.group);
 			}
 			
-			System.Collections.Generic.List<AdManager.AdConfiguration.Zone.ExplicitOrder> explicitOrder = new System.Collections.Generic.List<AdManager.AdConfiguration.Zone.ExplicitOrder>();
+			List<AdConfiguration.Zone.ExplicitOrder> explicitOrder = new List<AdConfiguration.Zone.ExplicitOrder>();
 			
 			if (z.explicitOrder != null) {
-				explicitOrder = new System.Collections.Generic.List<AdManager.AdConfiguration.Zone.ExplicitOrder>(z.explicitOrder);
+				explicitOrder = new List<AdConfiguration.Zone.ExplicitOrder>(z.explicitOrder);
 			} else {
 				foreach (string adTypeFilter in z.adTypeFilter) {
 					foreach (string adNetworkFilter in z.adNetworkFilter) {
-						System.Collections.Generic.List<AdManager.AdConfiguration.Zone.ExplicitOrder> orders = GetOrderId(adTypeFilter, adNetworkFilter);
+						List<AdConfiguration.Zone.ExplicitOrder> orders = GetOrderId(adTypeFilter, adNetworkFilter);
 						
 						if (orders != null && orders.Count > 0) {
 							explicitOrder.AddRange(orders);
@@ -658,7 +658,7 @@ public class AdManager : MonoBehaviour {
 				continue;
 			}
 			
-			AdManager.AdConfiguration.Order order = GetPriorityOrder(explicitOrder);
+			AdConfiguration.Order order = GetPriorityOrder(explicitOrder);
 			
 			if (order == null) {
 				continue;
@@ -674,7 +674,7 @@ public class AdManager : MonoBehaviour {
 			} else {
 				if(!CheckOrderEnable(order))
 				{
-					System.Collections.Generic.List<AdManager.AdConfiguration.Order> disableOrderList = new List<AdConfiguration.Order>();
+					List<AdConfiguration.Order> disableOrderList = new List<AdConfiguration.Order>();
 					disableOrderList.Add(order);
 					
 					// Tries at most Count-1 more picks, each time leaving out the orders already
@@ -699,7 +699,7 @@ public class AdManager : MonoBehaviour {
 		}
 	}
 	
-	IEnumerator coShowDelayedAd(AdManager.AdConfiguration.Order order, AdManager.AdConfiguration.Zone zone, System.Collections.Generic.List<AdManager.AdConfiguration.Zone.ExplicitOrder> explicitOrder, Action<bool> onClose = null)
+	IEnumerator coShowDelayedAd(AdConfiguration.Order order, AdConfiguration.Zone zone, List<AdConfiguration.Zone.ExplicitOrder> explicitOrder, Action<bool> onClose = null)
 	{
 		// The scene is locked with a message for the whole delay and unlocked before the ad is
 		// shown.
@@ -712,7 +712,7 @@ public class AdManager : MonoBehaviour {
 		DisplayAdByInstance(order, zone, explicitOrder, onClose);
 	}
 	
-	bool CheckOrderEnable(AdManager.AdConfiguration.Order order)
+	bool CheckOrderEnable(AdConfiguration.Order order)
 	{
 		if(order == null)
 		{
@@ -752,7 +752,7 @@ public class AdManager : MonoBehaviour {
 		}
 	}
 	
-	void DisplayAdByInstance (AdManager.AdConfiguration.Order order, AdManager.AdConfiguration.Zone zone, System.Collections.Generic.List<AdManager.AdConfiguration.Zone.ExplicitOrder> explicitOrder, Action<bool> onClose = null) {
+	void DisplayAdByInstance (AdConfiguration.Order order, AdConfiguration.Zone zone, List<AdConfiguration.Zone.ExplicitOrder> explicitOrder, Action<bool> onClose = null) {
 		if (order == null) {
 			return;
 		}
@@ -879,7 +879,7 @@ public class AdManager : MonoBehaviour {
 							}
 						}
 						
-						AdManager.AdConfiguration.Order order2 = GetPriorityOrder(explicitOrder);
+						AdConfiguration.Order order2 = GetPriorityOrder(explicitOrder);
 						
 						if(order2!=null)
 						{
@@ -912,18 +912,18 @@ public class AdManager : MonoBehaviour {
 		}
 	}
 	
-	AdManager.AdConfiguration.Order GetPriorityOrder(System.Collections.Generic.List<AdManager.AdConfiguration.Zone.ExplicitOrder> explicitOrder, System.Collections.Generic.List<AdManager.AdConfiguration.Order> disableOrderList = null) {
+	AdConfiguration.Order GetPriorityOrder(List<AdConfiguration.Zone.ExplicitOrder> explicitOrder, List<AdConfiguration.Order> disableOrderList = null) {
 		float weight = 0.0f;
 		string resultOrderId = String.Empty;
 		
-		System.Collections.Generic.List<float> weightArray = new System.Collections.Generic.List<float>();
-		System.Collections.Generic.List<string> orderIdArray = new System.Collections.Generic.List<string>();
+		List<float> weightArray = new List<float>();
+		List<string> orderIdArray = new List<string>();
 		
-		foreach (AdManager.AdConfiguration.Zone.ExplicitOrder o in explicitOrder) {
+		foreach (AdConfiguration.Zone.ExplicitOrder o in explicitOrder) {
 			bool ignore = false;
 			
 			if (disableOrderList != null && disableOrderList.Count > 0) {
-				foreach (AdManager.AdConfiguration.Order p in disableOrderList) {
+				foreach (AdConfiguration.Order p in disableOrderList) {
 					if (p.id == o.orderId) {
 						ignore = true;
 						break;
@@ -937,7 +937,7 @@ public class AdManager : MonoBehaviour {
 			
 			// An id listed twice in the configuration is counted twice, which raises its share of
 			// the weight.
-			foreach (AdManager.AdConfiguration.Order p in adConfiguration.order) {
+			foreach (AdConfiguration.Order p in adConfiguration.order) {
 				if (p.id == o.orderId && p.enable == 1) {
 					weightArray.Add(o.weight);
 					orderIdArray.Add(o.orderId);
@@ -965,7 +965,7 @@ public class AdManager : MonoBehaviour {
 			}
 		}
 		
-		foreach (AdManager.AdConfiguration.Order order2 in adConfiguration.order) {
+		foreach (AdConfiguration.Order order2 in adConfiguration.order) {
 			if (order2.id == resultOrderId) {
 				return order2;
 			}
@@ -974,16 +974,16 @@ public class AdManager : MonoBehaviour {
 		return null;
 	}
 		
-	System.Collections.Generic.List<AdManager.AdConfiguration.Zone.ExplicitOrder> GetOrderId(string typeFilter, string networkFilter) {
+	List<AdConfiguration.Zone.ExplicitOrder> GetOrderId(string typeFilter, string networkFilter) {
 		if (adConfiguration == null) {
 			return null;
 		}
 		
-		System.Collections.Generic.List<AdManager.AdConfiguration.Zone.ExplicitOrder> orderWeight = new System.Collections.Generic.List<AdManager.AdConfiguration.Zone.ExplicitOrder>();
+		List<AdConfiguration.Zone.ExplicitOrder> orderWeight = new List<AdConfiguration.Zone.ExplicitOrder>();
 		
-		foreach (AdManager.AdConfiguration.Order o in adConfiguration.order) {
+		foreach (AdConfiguration.Order o in adConfiguration.order) {
 			if (o.adType == typeFilter && o.adNetwork == networkFilter) {
-				AdManager.AdConfiguration.Zone.ExplicitOrder eo = new AdManager.AdConfiguration.Zone.ExplicitOrder();
+				AdConfiguration.Zone.ExplicitOrder eo = new AdConfiguration.Zone.ExplicitOrder();
 				eo.orderId = o.id;
 				eo.weight = o.weight;
 				orderWeight.Add(eo);
@@ -997,7 +997,7 @@ public class AdManager : MonoBehaviour {
 		if (PlayerPrefs.HasKey("BMAdconfiguration")) {
 			string temp = PlayerPrefs.GetString("BMAdconfiguration");
 			
-			adConfiguration = JsonFx.Json.JsonReader.Deserialize<AdManager.AdConfiguration>(temp);
+			adConfiguration = JsonReader.Deserialize<AdConfiguration>(temp);
 			
 			if (adConfiguration != null) {
 				if (adConfiguration.customIntervalSecInfo != null) {
@@ -1048,7 +1048,7 @@ public class AdManager : MonoBehaviour {
 		}
 	}
 
-	System.Collections.IEnumerator LoadServerConfiguration(string url) {
+	IEnumerator LoadServerConfiguration(string url) {
 		string appID =  PriveLio.Context.BMPlatform.appID;
 		string UUID = PriveLio.NativeInterface.EncodeWithKey(SystemInfo.deviceUniqueIdentifier, "privelio");
 		string ADID = PriveLio.NativeInterface.EncodeWithKey(PriveLio.NativeInterface.AdvertiserIdentifier(), "privelio");
@@ -1098,7 +1098,7 @@ public class AdManager : MonoBehaviour {
 			Debug.Log ("AdManager.LoadServerConfiguration error " + www.error);
 		} else if (www.text != null && www.text != string.Empty){
 			try {
-				adConfiguration = JsonFx.Json.JsonReader.Deserialize<AdManager.AdConfiguration>(www.text);
+				adConfiguration = JsonReader.Deserialize<AdConfiguration>(www.text);
 				// The new orders have no instances yet: the next Update loads them and the groups.
 				adInstanceReady = false;
 				
@@ -1131,7 +1131,7 @@ public class AdManager : MonoBehaviour {
 				// the starting configuration at the next launch.
 				PlayerPrefs.SetString("BMAdconfiguration", www.text);
 				PlayerPrefs.Save();
-			} catch (JsonFx.Json.JsonDeserializationException exception) {
+			} catch (JsonDeserializationException exception) {
 				if (OnConfigureLoaded != null) {
 					OnConfigureLoaded(false);
 				}
