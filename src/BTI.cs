@@ -13,11 +13,11 @@ public class BTI : MonoBehaviour
 		for(int y=0; y<H; ++y)
 		for(int x=0; x<W; ++x)
 		{
-			if(null != Block.BOARD[(int)x, (int)y])
+			if(null != Block.BOARD[x, y])
 			{
-				var go = Block.BOARD[(int)x,(int)y].gameObject;
+				var go = Block.BOARD[x,y].gameObject;
 				BMPool.Abandon(go);
-				Block.BOARD[(int)x,(int)y] = null;
+				Block.BOARD[x,y] = null;
 			}
 		}
 	}
@@ -52,7 +52,7 @@ public class BTI : MonoBehaviour
 		for(int y=0; y<H; ++y)
 		for(int x=0; x<W; ++x)
 		{
-			Block blk = Block.BOARD[(int)x,(int)y];
+			Block blk = Block.BOARD[x,y];
 			if(blk == null)
 				ret[x + y*W] = 0;
 			else

@@ -41,7 +41,7 @@ public class LoadingSceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 		++loadIndex;
 		
 		for(int i=0; i<loading.Length; i++) {
-			loading[i].SetActive(i < index ? true : false);
+			loading[i].SetActive(i < index);
 		}
 	}
 	

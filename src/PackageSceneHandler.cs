@@ -48,7 +48,7 @@ public class PackageSceneHandler : MonoBehaviour, IScrollPage, IHandlerBase, IGa
 		// The unlock-all button appears only on purchasable tables, and only until "all_packages"
 		// is owned.
 		if(DataContainer<Root>.Data.currentPackageTables.isIAP)
-			this.unlockAllPackage.SetActive(Wallet.GetItemCount("all_packages") > 0 ? false : true);
+			this.unlockAllPackage.SetActive(Wallet.GetItemCount("all_packages") <= 0);
 		else
 			this.unlockAllPackage.SetActive(false);
 

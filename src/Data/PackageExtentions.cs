@@ -78,7 +78,7 @@ namespace Data
             {
                 // Compares by reference. If this package is not in the table, every package is
                 // summed.
-                if ((object)_this == (object)package)
+                if (_this == package)
                     break;
                 required += package.levelCount * 1.5f;
             }
