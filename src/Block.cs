@@ -14,7 +14,7 @@ public class Block : BMRecycler {
 	/// Column 0 is at x = -5.7 and row 0 at y = 0.95, so cell (3,0) sits at x = 0.
 	/// </summary>
 	public const float iX = -5.7000003f;
-	public const float iY = 0.95f;
+	public const float iY = HS;
 
 	/// <summary>
 	/// Values of 16 and over show the front overlay and use sprite value - 16, so 18 shows "ice_02"

@@ -5,10 +5,10 @@ using UnityEngine;
 /// </summary>
 public class Coordinate 
 {
-	public static int width = 7;
-	public static int height= 8;
+	public static int width = BTI.W;
+	public static int height= BTI.H;
 
-	public static float margin = 1.9f;
+	public static float margin = Block.S;
 	
 	public static bool Contains(Point point)
 	{

@@ -18,7 +18,7 @@ namespace Data
             public const int width = 4;
             public const int height = 6;
 
-            public const int page = 24;
+            public const int page = width * height;
 
         }
     }
