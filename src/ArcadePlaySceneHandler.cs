@@ -183,7 +183,7 @@ public class ArcadePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 	
 	void SetDeadLinePosition() {
 		// The dead line sits 15.3 units above the board's local y.
-		float MARGIN = this.puzzleCtrl.transform.localPosition.y + 15.3f;
-		this.deadLine.transform.localPosition = new Vector3(this.deadLine.transform.localPosition.x, MARGIN, this.deadLine.transform.localPosition.z);
+		float deadLineY = this.puzzleCtrl.transform.localPosition.y + 15.3f;
+		this.deadLine.transform.localPosition = new Vector3(this.deadLine.transform.localPosition.x, deadLineY, this.deadLine.transform.localPosition.z);
 	}
 }

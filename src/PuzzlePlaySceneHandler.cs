@@ -502,8 +502,6 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 				timeSpan = nowDateTime -  yesterDayTime;
 			}
 			
-
-			Data.PackageTables packageTables = DataContainer<Data.Root>.Data.currentPackageTables;
 			// The review popup shows again only after at least one whole day has passed since the
 			// stored date.
 			if(timeSpan.Days >= 1 )

@@ -41,7 +41,6 @@ namespace PriveLio
 			this.id = temp.id;
 			this.name = temp.name;
 			this.consumable = temp.consumable;
-			this.count = temp.count;
 			this.hidden = temp.hidden;
 			// A negative catalog count becomes int.MaxValue, which IsInfinite reports as infinite.
 			if (temp.count < 0) {
