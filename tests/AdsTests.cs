@@ -9,7 +9,7 @@ using Xunit;
 using static HostRun;
 
 /// <summary>
-/// Ads (job 16): through the host, with the stand-in ad-configuration server on a free port of this machine.
+/// Ads: through the host, with the stand-in ad-configuration server on a free port of this machine.
 /// </summary>
 public class AdsTests {
 	const string Interstitial = "AdMob interstitial admob-interstitial-1 opened";
