@@ -208,7 +208,7 @@ public class IntroSceneHandler : MonoBehaviour, IHandlerBase, IGameScene {
 	/// changes the scene.
 	/// </summary>
 	IEnumerator CoButtonEffect(GameObject button, GameObject buttonEffect, Action callback) {
-		button.gameObject.SetActive(false);
+		button.SetActive(false);
 		buttonEffect.GetComponent<ButtonParticle>().ShowEffect();
 
 		yield return new WaitForSeconds(1.2F);

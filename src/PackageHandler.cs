@@ -57,7 +57,7 @@ public class PackageHandler : MonoBehaviour {
 	
 		
 	IEnumerator CoButtonEffect(System.Action callback){
-		playIcon.gameObject.SetActive(false);
+		playIcon.SetActive(false);
 		playIconEffect.GetComponent<ButtonParticle>().ShowEffect();
 
 		// The effect plays for 1.2 s before the listener is called.

@@ -8,19 +8,16 @@ using Holoville.HOTween.Core;
 
 public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 {
-	// edit 
 	public tk2dTextMesh levelText;
 	public tk2dTextMesh fingerText;
 	public TopUIEffect[] effects;
 
-	// tutorial
 	public PuzzleCtrl puzzleCtrl;
 	public GameObject moveCount;
 
 	// hint
 	public tk2dTextMesh hintCount;
 
-	// star
 	public TutorialHandler tutorial;
 	public GameObject[] stars;
 
