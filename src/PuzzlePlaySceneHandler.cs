@@ -426,14 +426,14 @@ public class PuzzlePlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		}
 	}
 
-	public static void ReportProgress( Data.Package package, int page, string achievementID ) 
+	public static void ReportProgress( Data.Package package, int bit, string achievementID ) 
 	{
 		// The bit is stored only after the report succeeds, so a failed report is tried again on
 		// the next clear.
 		Social.ReportProgress (achievementID, 100.0f, success => {
 			if(success)
 			{
-				package.record.achievement |= page;
+				package.record.achievement |= bit;
 				package.SaveContext();
 			}
 		});
